@@ -8,8 +8,8 @@ public class ExperimentRage : MonoBehaviour
 	{
 		if (ExpData.ShowOfferOnStart && DeviceData.TotalAppRunTimes <= 1)
 		{
-			premiumPopup.Init();
-			premiumPopup.Display();
+			premiumPopup.Init(null);
+			premiumPopup.Display(null);
 		}
 	}
 }

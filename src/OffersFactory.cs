@@ -1,5 +1,3 @@
-using SAS.GTM;
-using SAS.Helpers;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using SAS.GTM;
 using UnityEngine;
 
 [RequireComponent(typeof(IOfferDisplayer))]

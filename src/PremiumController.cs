@@ -1,5 +1,4 @@
 using JalvoVio;
-using SAS.InAppBilling;
 using System;
 using UnityEngine;
 

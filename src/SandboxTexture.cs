@@ -76,7 +76,7 @@ public class SandboxTexture : MonoBehaviour, IGameTexture, IUndoDependent
             textureAdapter.Apply();
         }
 
-        localArtsProgressAccess.SaveArt(artID, localArtProgress);
+        localArtsProgressAccess.SaveArt(artID, localArtProgress, true);
 
         if (textureAdapter[tile] != colorBefore)
         {
@@ -129,6 +129,6 @@ public class SandboxTexture : MonoBehaviour, IGameTexture, IUndoDependent
         }
 
         textureAdapter.Apply();
-        localArtsProgressAccess.SaveArt(artID, localArtProgress);
+        localArtsProgressAccess.SaveArt(artID, localArtProgress, true);
     }
 }

@@ -1,5 +1,4 @@
 using SA.Common.Models;
-using SA.Common.Pattern;
 using UnityEngine;
 
 public static class Share

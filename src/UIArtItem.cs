@@ -221,7 +221,7 @@ public class UIArtItem : PoolingObject<UIArtItem>
             }
             else
             {
-                uiArtSelection.SelectArtItem(artInfo, artInfo.IsSandbox ? GameMode.Sandbox : GameMode.Classic);
+                uiArtSelection.SelectArtItem(artInfo, artInfo.IsSandbox ? GameMode.Sandbox : GameMode.Normal);
             }
         }
     }

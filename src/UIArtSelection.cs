@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SelbeDor.Offers;
+using static SelbeDor.Offers;
 using JalvoVio;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,7 +61,7 @@ public class UIArtSelection : MonoBehaviour
 
     private void RefreshCategoryArtsListIfNeeded()
     {
-        if (currentCategory == ArtCategory.FromGallery)
+        if (currentCategory == ArtCategory.MyGallery)
         {
             artsInfoProvider.RefreshMyGalleryArtsList();
         }
@@ -146,7 +146,7 @@ public class UIArtSelection : MonoBehaviour
 
     public void SelectArtItem(IArtInfo artInfo, GameMode gameMode)
     {
-        if (artInfo.IsPremium && GameMode.Classic == gameMode)
+        if (artInfo.IsPremium && GameMode.Normal == gameMode)
         {
             if (ExpData.HasIntersistial && !ExpData.HasOfferPopup)
             {

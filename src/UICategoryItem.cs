@@ -51,7 +51,7 @@ public class UICategoryItem : MonoBehaviour
         uiCategories.SelectCategory(info.Category);
         
         SelbeDor.Onboarding.Milestones.CategoryTabChanged.LogEvent();
-        if(info.Category == ArtCategory.FromGallery)
+        if(info.Category == ArtCategory.MyGallery)
         {
             SelbeDor.Onboarding.Milestones.MyArtTabClicked.LogEvent();
         }

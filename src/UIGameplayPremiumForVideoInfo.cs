@@ -1,4 +1,5 @@
 using System;
+using JalvoVio;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;

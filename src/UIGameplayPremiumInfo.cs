@@ -1,3 +1,4 @@
+using JalvoVio;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

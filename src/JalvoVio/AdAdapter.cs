@@ -1,9 +1,8 @@
 using System;
-using SelbeDor.MediationTest;
+using static SelbeDor.MediationTest;
 using SelbeDor;
-using SelbeDor.Transaction;
+using static SelbeDor.Transaction;
 using JalvoVio.Internal.Ads;
-using IronSourceJSON;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-using SelbeDor.MediationTest;
+using static SelbeDor.MediationTest;
 using UnityEngine;
 
 namespace JalvoVio.Internal.Ads {

@@ -1,0 +1,6 @@
+using System.Globalization;
+
+public static class CommonGetters
+{
+    public static CultureInfo IndependentCultureInfo => CultureInfo.InvariantCulture;
+}

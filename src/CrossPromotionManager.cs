@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CrossPromotionManager : MonoBehaviour
+{
+    public void Init(ICrossPromotionSceneDirector director)
+    {
+    }
+}

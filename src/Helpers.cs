@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public static class Helpers
+{
+    /// <summary>
+    /// The same answer for an id on every run: a stable hash (FNV-1a, 32 bit) of the id scaled to [0,1) is
+    /// compared with the ratio, so ratio 1 shows all and 0 none.
+    /// </summary>
+    public static bool IsPictureVisible(string id, float freeContentRatio)
+    {
+        uint hash = 2166136261;
+        foreach (char c in id ?? string.Empty)
+        {
+            hash = unchecked((hash ^ c) * 16777619);
+        }
+        return hash / 4294967296.0 < freeContentRatio;
+    }
+
+    public static Color GetFadedColor(Color color, float zoom1, float alpha1, float zoom2, float alpha2, float zoom)
+    {
+        color.a = GetFadeFactor(zoom1, alpha1, zoom2, alpha2, zoom);
+        return color;
+    }
+
+    /// <summary>
+    /// alpha1 at zoom1, alpha2 at zoom2, linear between them and held beyond them.
+    /// </summary>
+    public static float GetFadeFactor(float zoom1, float alpha1, float zoom2, float alpha2, float zoom)
+    {
+        if (zoom1 == zoom2)
+        {
+            return zoom < zoom1 ? alpha1 : alpha2;
+        }
+        return Mathf.Lerp(alpha1, alpha2, Mathf.Clamp((zoom - zoom1) / (zoom2 - zoom1), 0f, 1f));
+    }
+}

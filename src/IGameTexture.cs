@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGameTexture
+{
+    Texture2D GetShareTexture();
+}

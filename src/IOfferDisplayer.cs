@@ -1,0 +1,5 @@
+public interface IOfferDisplayer
+{
+    void DisplayOffer(IOfferManager offerManagerPrefab);
+    void HideOffer();
+}

@@ -1,0 +1,5 @@
+public enum InAppProduct
+{
+    VipAccess,
+    SubscriptionWeekly
+}

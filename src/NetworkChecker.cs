@@ -1,0 +1,4 @@
+public class NetworkChecker : Singleton<NetworkChecker>
+{
+    public bool p_isConnectedToInternet { get; private set; }
+}

@@ -1,0 +1,157 @@
+// Stand-in for the IronSource SDK agent (IronSource mediation): no ad ever fills.
+using System;
+
+public class IronSource
+{
+    public static IronSource Agent { get; } = new IronSource();
+
+    public void init(string appKey, params string[] adUnits)
+    {
+        Console.WriteLine("[IronSource] init " + string.Join(",", adUnits));
+    }
+
+    public void validateIntegration()
+    {
+    }
+
+    public void onApplicationPause(bool isPaused)
+    {
+    }
+
+    public bool isInterstitialReady()
+    {
+        return false;
+    }
+
+    /// <summary>Raises onInterstitialAdLoadFailedEvent (509, no fill) at once.</summary>
+    public void loadInterstitial()
+    {
+        IronSourceEvents.Raise("interstitial load", IronSourceEvents.onInterstitialAdLoadFailedEvent, new IronSourceError(509, "No fill"));
+    }
+
+    public void showInterstitial()
+    {
+        IronSourceEvents.Raise("interstitial show", IronSourceEvents.onInterstitialAdShowFailedEvent, new IronSourceError(509, "No ads to show"));
+    }
+
+    /// <summary>Raises onBannerAdLoadFailedEvent (606, no fill) at once.</summary>
+    public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position)
+    {
+        IronSourceEvents.Raise("banner load", IronSourceEvents.onBannerAdLoadFailedEvent, new IronSourceError(606, "No fill"));
+    }
+
+    public void displayBanner()
+    {
+    }
+
+    public void hideBanner()
+    {
+    }
+
+    public void destroyBanner()
+    {
+    }
+
+    public bool isRewardedVideoAvailable()
+    {
+        return false;
+    }
+
+    public void showRewardedVideo()
+    {
+        IronSourceEvents.Raise("rewarded video show", IronSourceEvents.onRewardedVideoAdShowFailedEvent, new IronSourceError(509, "No ads to show"));
+    }
+
+    public void showRewardedVideo(string placementName)
+    {
+        showRewardedVideo();
+    }
+}
+
+public static class IronSourceAdUnits
+{
+    public const string REWARDED_VIDEO = "rewardedvideo";
+    public const string INTERSTITIAL = "interstitial";
+    public const string OFFERWALL = "offerwall";
+    public const string BANNER = "banner";
+}
+
+public class IronSourceBannerSize
+{
+    public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize("BANNER");
+
+    private readonly string description;
+
+    private IronSourceBannerSize(string description)
+    {
+        this.description = description;
+    }
+
+    public override string ToString()
+    {
+        return description;
+    }
+}
+
+public enum IronSourceBannerPosition { TOP = 1, BOTTOM = 2 }
+
+public class IronSourceError
+{
+    private readonly int code;
+    private readonly string description;
+
+    public IronSourceError(int code, string description)
+    {
+        this.code = code;
+        this.description = description;
+    }
+
+    public int getCode()
+    {
+        return code;
+    }
+
+    public int getErrorCode()
+    {
+        return code;
+    }
+
+    public string getDescription()
+    {
+        return description;
+    }
+
+    public override string ToString()
+    {
+        return code + " : " + description;
+    }
+}
+
+public class IronSourcePlacement
+{
+    private readonly string placementName;
+    private readonly string rewardName;
+    private readonly int rewardAmount;
+
+    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
+    {
+        this.placementName = placementName;
+        this.rewardName = rewardName;
+        this.rewardAmount = rewardAmount;
+    }
+
+    public string getPlacementName()
+    {
+        return placementName;
+    }
+
+    public string getRewardName()
+    {
+        return rewardName;
+    }
+
+    public int getRewardAmount()
+    {
+        return rewardAmount;
+    }
+}

@@ -1,0 +1,81 @@
+// Stand-in for Lean.Touch.LeanTouch (Lean Touch): fingers from the Host's input.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Lean.Touch
+{
+    public static class LeanTouch
+    {
+        private static readonly List<LeanFinger> fingers = new List<LeanFinger>();
+        private static int updatedFrame = -1;
+
+        /// <summary>One finger per position in StandIn.Player.Fingers, refreshed once per frame.</summary>
+        public static List<LeanFinger> Fingers
+        {
+            get
+            {
+                if (updatedFrame != Time.frameCount)
+                {
+                    if (Time.frameCount < updatedFrame)
+                    {
+                        fingers.Clear();
+                    }
+                    updatedFrame = Time.frameCount;
+                    Refresh();
+                }
+                return fingers;
+            }
+        }
+
+        public static bool PointOverGui(Vector2 screenPosition)
+        {
+            return StandIn.Player.PointerOverGui;
+        }
+
+        public static bool GetCamera(ref Camera camera, GameObject gameObject = null)
+        {
+            if (camera == null)
+            {
+                camera = Camera.main;
+            }
+            return camera != null;
+        }
+
+        public static float GetDampenFactor(float dampening, float deltaTime)
+        {
+            return dampening < 0 ? 1 : 1 - (float)Math.Exp(-dampening * deltaTime);
+        }
+
+        private static void Refresh()
+        {
+            IReadOnlyList<Vector2> positions = StandIn.Player.Fingers;
+            if (positions.Count < fingers.Count)
+            {
+                fingers.RemoveRange(positions.Count, fingers.Count - positions.Count);
+            }
+            for (int i = 0; i < positions.Count; i++)
+            {
+                if (i == fingers.Count)
+                {
+                    fingers.Add(new LeanFinger { Index = i, DownTime = Time.time, ScreenPosition = positions[i] });
+                }
+                LeanFinger finger = fingers[i];
+                finger.LastScreenPosition = finger.ScreenPosition;
+                finger.ScreenPosition = positions[i];
+                finger.Age = Time.time - finger.DownTime;
+            }
+        }
+    }
+
+    public class LeanFinger
+    {
+        public int Index;
+        public float Age;
+        public Vector2 ScreenPosition;
+        public Vector2 LastScreenPosition;
+        internal float DownTime;
+
+        public Vector2 ScreenDelta => new Vector2(ScreenPosition.x - LastScreenPosition.x, ScreenPosition.y - LastScreenPosition.y);
+    }
+}

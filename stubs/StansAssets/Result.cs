@@ -1,0 +1,37 @@
+// Stand-in for SA.Common.Models.Result and Error (Stan's Assets).
+namespace SA.Common.Models
+{
+    public class Error
+    {
+        public Error(int code, string message)
+        {
+            Code = code;
+            Message = message;
+        }
+
+        public int Code { get; }
+        public string Message { get; }
+
+        public override string ToString()
+        {
+            return Code + ": " + Message;
+        }
+    }
+
+    public class Result
+    {
+        public Result()
+        {
+        }
+
+        public Result(Error error)
+        {
+            Error = error;
+        }
+
+        public Error Error { get; }
+        public bool HasError => Error != null;
+        public bool IsSucceeded => !HasError;
+        public bool IsFailed => HasError;
+    }
+}
