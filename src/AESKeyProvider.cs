@@ -8,4 +8,9 @@ public class AESKeyProvider : MonoBehaviour
     [SerializeField]
     private byte[] AESKey;
     public static byte[] Key;
+
+    private void Awake()
+    {
+        Key = AESKey;
+    }
 }

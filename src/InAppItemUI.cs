@@ -36,6 +36,11 @@ public class InAppItemUI : MonoBehaviour
 
 	void Refresh()
 	{
+		priceText.text = InAppManager.Instance.GetLocalizedPrice( product );
+		bool available = StoredDataHelper.GetInAppsAvailableToBuy().Contains( product ) && !StoredDataHelper.IsInAppBought( product )
+			&& !InAppManager.Instance.IsSubscriptionActive( product );
+		objectsToEnableWhenAvailable.SetActive( available );
+		objectsToEnableWhenUnavailable.SetActive( !available );
     }
 
     public void OnBuyButtonClicked()

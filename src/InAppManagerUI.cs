@@ -31,13 +31,13 @@ public class InAppManagerUI : MonoBehaviour
 	/// </summary>
 	public void ShowSuccessPopup( InAppProduct product )
 	{
-	
+		SpawnResultPopup().ShowSuccessPopup( DBs.InAppDB.GetInAppInfo( product ).Name );
 		HideLoadingObject();
 	}
 
 	public void ShowFailurePopup( PurchaseFailureReason failureReason )
     {
-
+        SpawnResultPopup().ShowFailurePopup( failureReason );
         HideLoadingObject();
 	}
 

@@ -217,7 +217,7 @@ public class InputController : MonoBehaviour
     private IntVector2 GetCurrentTileCoordinates()
     {
         Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        return new IntVector2((int)mousePos.x, (int)mousePos.y);
+        return new IntVector2(Mathf.FloorToInt(mousePos.x), Mathf.FloorToInt(mousePos.y));
     }
 
     public void SetArtTexture(ArtTexture artTexture)

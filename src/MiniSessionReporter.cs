@@ -20,7 +20,7 @@ public class MiniSessionReporter : MonoBehaviour
         {
             StopCounting();
         }
-        else
+        else if (lastPictureID != null)
         {
             StartCounting(lastPictureID, lastGameMode);
         }
@@ -35,6 +35,7 @@ public class MiniSessionReporter : MonoBehaviour
 
     public void OnPictureClosed()
     {
+        lastPictureID = null;
         StopCounting();
     }
 

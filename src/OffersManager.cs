@@ -10,7 +10,7 @@ public class OffersManager : MonoBehaviour
 		if (offerDisplayer == null)
 			offerDisplayer = GetComponent<IOfferDisplayer>();
 
-		HideOffer();
+		TryShowOffer();
 	}
 
 	private void TryShowOffer()

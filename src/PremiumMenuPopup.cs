@@ -157,6 +157,11 @@ public class PremiumMenuPopup : MonoBehaviour
         }
     }
 
+    public void OnButtonClose()
+    {
+        Hide();
+    }
+
     protected virtual void Hide()
     {
         SelbeDor.Premium.PopupInScroll.Closed.LogEvent();

@@ -32,6 +32,7 @@ public class RemoteContentDownloader : MonoBehaviour
 	public void GetContentFile(string url, Action<string[]> onContentFileDownloaded)
 	{
 		this.onContentFileDownloaded = onContentFileDownloaded;
+		contentDownloader.OnRequestFinished -= OnContentFileLoaded;
 		contentDownloader.OnRequestFinished += OnContentFileLoaded;
 		contentDownloader.SendRequest(url);
 	}

@@ -107,7 +107,7 @@ public class SandboxTexture : MonoBehaviour, IGameTexture, IUndoDependent
         {
             for (int x = 0; x < w; x++)
             {
-                texture.SetPixel(x, y, localArtProgress.ArtSprite.texture.GetPixel(x, y));
+                texture.SetPixel(x, y, textureAdapter[x, y]);
             }
         }
 
@@ -123,6 +123,11 @@ public class SandboxTexture : MonoBehaviour, IGameTexture, IUndoDependent
 
     public void Undo(List<UndoRecord> records)
     {
+        if (records == null)
+        {
+            return;
+        }
+
         foreach (UndoRecord record in records)
         {
             textureAdapter[record.tileID] = colorPalette.GetColorForColorID(record.colorID);

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Text;
+using StandIn;
+using Xunit;
+
+[CollectionDefinition("Engine", DisableParallelization = true)]
+public class EngineCollection
+{
+}
+
+/// <summary>
+/// Fresh engine and an empty temp DataPath for each test; the AES key set.
+/// </summary>
+[Collection("Engine")]
+public abstract class EngineTest : IDisposable
+{
+    protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected EngineTest()
+    {
+        Player.Reset();
+        Player.DataPath = DataDir;
+        AESKeyProvider.Key = Encoding.UTF8.GetBytes("test key");
+    }
+
+    public void Dispose()
+    {
+        Player.Reset();
+        Directory.Delete(DataDir, true);
+    }
+}

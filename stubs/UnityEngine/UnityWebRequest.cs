@@ -1,0 +1,139 @@
+// Stand-in for UnityEngine.Networking.UnityWebRequest, DownloadHandler and UnityWebRequestAsyncOperation (Unity engine), handing on to HttpClient.
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result
+        {
+            InProgress,
+            Success,
+            ConnectionError,
+            ProtocolError,
+            DataProcessingError
+        }
+
+        private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
+        private readonly object gate = new object();
+        private readonly CancellationTokenSource cancel = new CancellationTokenSource();
+        private readonly DownloadHandler handler;
+        private long code;
+        private string errorText;
+        private Result state;
+
+        private UnityWebRequest()
+        {
+            handler = new DownloadHandler(gate);
+        }
+
+        public string url { get; set; }
+
+        public DownloadHandler downloadHandler => handler;
+
+        public long responseCode
+        {
+            get { lock (gate) { return code; } }
+        }
+
+        public string error
+        {
+            get { lock (gate) { return errorText; } }
+        }
+
+        public Result result
+        {
+            get { lock (gate) { return state; } }
+        }
+
+        public static UnityWebRequest Get(string uri)
+        {
+            return new UnityWebRequest { url = uri };
+        }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation(this);
+            string target = url;
+            Task.Run(() => Fetch(target, op));
+            return op;
+        }
+
+        public void Dispose()
+        {
+            cancel.Cancel();
+        }
+
+        private async Task Fetch(string target, UnityWebRequestAsyncOperation op)
+        {
+            long status = 0;
+            byte[] body = null;
+            string message = null;
+            Result outcome;
+            try
+            {
+                using (HttpResponseMessage response = await client.GetAsync(target, cancel.Token))
+                {
+                    status = (long)response.StatusCode;
+                    body = await response.Content.ReadAsByteArrayAsync(cancel.Token);
+                    outcome = status >= 400 ? Result.ProtocolError : Result.Success;
+                    if (outcome == Result.ProtocolError)
+                    {
+                        message = "HTTP/1.1 " + status + " " + response.ReasonPhrase;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                outcome = Result.ConnectionError;
+                message = cancel.IsCancellationRequested ? "Request aborted" : e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
+            }
+            lock (gate)
+            {
+                code = status;
+                errorText = message;
+                handler.Set(body);
+                state = outcome;
+                op.isDone = true;
+            }
+        }
+    }
+
+    public class DownloadHandler
+    {
+        private readonly object gate;
+        private byte[] bytes;
+
+        internal DownloadHandler(object gate)
+        {
+            this.gate = gate;
+        }
+
+        public byte[] data
+        {
+            get { lock (gate) { return bytes; } }
+        }
+
+        public string text => data == null ? string.Empty : Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
+
+        internal void Set(byte[] value)
+        {
+            bytes = value;
+        }
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        {
+            webRequest = request;
+        }
+
+        public UnityWebRequest webRequest { get; }
+    }
+}
