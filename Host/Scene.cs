@@ -73,6 +73,7 @@ public static partial class Scene
         Managers m = BuildCamerasAndManagers(s, root, p, options);
         BuildWorld(s, root, m, w);
         BuildUI(s, root, m, w, p);
+        BuildCrossPromo(s, root);
         m.GtmLoader.Reload();
         return s;
     }

@@ -26,7 +26,7 @@ public abstract class EngineTest : IDisposable
 
     public void Dispose()
     {
-        Player.Reset();
+        Scene.Unload();
         Directory.Delete(DataDir, true);
     }
 }

@@ -7,9 +7,9 @@ using UnityEngine;
 /// Opens and closes a picture: loads its progress, sets up the palette, the picture (ArtTexture in
 /// normal mode, SandboxTexture in sandbox mode; only the current one's GameObject is active), grid,
 /// camera, input, undo and timelapse, and shows the gameplay UI. Input is off while no picture is open
-/// and while a timelapse plays.
+/// and while a timelapse plays; a timelapse also ends the undo history (an undo would save its half-drawn frame).
 /// </summary>
-public class GameDirector : MonoBehaviour
+public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
 {
     public static GameDirector Instance;
     public static GameMode CurrentGameMode;
@@ -57,6 +57,7 @@ public class GameDirector : MonoBehaviour
     private void Start()
     {
         miniSessionReporter.Init();
+        CrossPromotionSceneInitializer.Instance.Init(this);
         if (currentArt == null)
         {
             inputController.IsInputEnable = false;
@@ -78,6 +79,7 @@ public class GameDirector : MonoBehaviour
     private void OnTimelapseStarted()
     {
         inputController.IsInputEnable = false;
+        undoController.Clear();
     }
 
     private void OnTimelapseEnded(bool isOnInit)

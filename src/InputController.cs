@@ -81,7 +81,11 @@ public class InputController : MonoBehaviour
             default:
                 break;
         }
-        ProcessZoomToStartPosition();
+        // A tap that finishes the picture starts the timelapse, which turns input off in this Update.
+        if (IsInputEnable)
+        {
+            ProcessZoomToStartPosition();
+        }
     }
 
     private void ProcessZoomToStartPosition()

@@ -78,9 +78,13 @@ public class RemoteContentController : MonoBehaviour
 		if (file != null && IsInsideFolder(savePath, Application.persistentDataPath))
 		{
 			File.WriteAllBytes(savePath, file);
-			DBs.ArtDB.RemoteArts.Add(info);
+			bool loaded = info.Sprite != null;
+			if (loaded)
+				DBs.ArtDB.RemoteArts.Add(info);
+			else
+				File.Delete(savePath);
 
-			OnRemoteArtDownloaded(info.ID, true);                
+			OnRemoteArtDownloaded(info.ID, loaded);
 		}
 		else
 		{

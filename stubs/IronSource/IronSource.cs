@@ -8,6 +8,11 @@ public class IronSource
     public void init(string appKey, params string[] adUnits)
     {
         Console.WriteLine("[IronSource] init " + string.Join(",", adUnits));
+        if (Array.IndexOf(adUnits, IronSourceAdUnits.REWARDED_VIDEO) >= 0)
+        {
+            Console.WriteLine("[IronSource] rewarded video load failed: No fill");
+            IronSourceEvents.onRewardedVideoAvailabilityChangedEvent?.Invoke(false);
+        }
     }
 
     public void validateIntegration()

@@ -10,7 +10,7 @@ namespace Lean.Touch
         private static readonly List<LeanFinger> fingers = new List<LeanFinger>();
         private static int updatedFrame = -1;
 
-        /// <summary>One finger per position in StandIn.Player.Fingers, refreshed once per frame.</summary>
+        /// <summary>One finger per position in StandIn.Player.Fingers, refreshed once per frame; a released finger stays listed in the frame it goes up.</summary>
         public static List<LeanFinger> Fingers
         {
             get
@@ -50,9 +50,11 @@ namespace Lean.Touch
         private static void Refresh()
         {
             IReadOnlyList<Vector2> positions = StandIn.Player.Fingers;
-            if (positions.Count < fingers.Count)
+            fingers.RemoveAll(f => f.Up);
+            for (int i = positions.Count; i < fingers.Count; i++)
             {
-                fingers.RemoveRange(positions.Count, fingers.Count - positions.Count);
+                fingers[i].Up = true;
+                fingers[i].LastScreenPosition = fingers[i].ScreenPosition;
             }
             for (int i = 0; i < positions.Count; i++)
             {
@@ -75,6 +77,7 @@ namespace Lean.Touch
         public Vector2 ScreenPosition;
         public Vector2 LastScreenPosition;
         internal float DownTime;
+        internal bool Up;
 
         public Vector2 ScreenDelta => new Vector2(ScreenPosition.x - LastScreenPosition.x, ScreenPosition.y - LastScreenPosition.y);
     }

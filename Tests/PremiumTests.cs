@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Threading;
+using JalvoVio;
+using StandIn;
+using UnityEngine.Purchasing;
+using UnityEngine.Purchasing.Security;
+using Xunit;
+
+/// <summary>Remote content on 127.0.0.1: pic3 and pic2 premium, pic1 free; and Resources copies with a fixed variation.</summary>
+public sealed class PremiumContent : IDisposable
+{
+    private readonly HttpListener listener = new HttpListener();
+    public readonly string Url;
+
+    public PremiumContent()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string root = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        listener.Prefixes.Add(root);
+        listener.Start();
+        Url = root + "index.txt";
+        new Thread(() =>
+        {
+            while (listener.IsListening)
+            {
+                try
+                {
+                    HttpListenerContext c = listener.GetContext();
+                    string path = c.Request.Url.AbsolutePath;
+                    byte[] body = path == "/index.txt"
+                        ? System.Text.Encoding.UTF8.GetBytes(root + "arts\n3,pic3,1,1\n2,pic2,1,1\n1,pic1,1,0\n")
+                        : Encrypt(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Arts", "Art0" + path[path.Length - 5] + ".png")));
+                    c.Response.OutputStream.Write(body);
+                    c.Response.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }) { IsBackground = true }.Start();
+    }
+
+    private static byte[] Encrypt(byte[] png)
+    {
+        using (RC2 rc2 = RC2.Create())
+        {
+            rc2.Key = SHA256.HashData(Scene.AESKey).AsSpan(0, 16).ToArray();
+            return rc2.EncryptCbc(png, MD5.HashData(Scene.AESKey).AsSpan(0, 8).ToArray());
+        }
+    }
+
+    /// <summary>The shipped Resources with every new install on variation `variation` and the video premium time in minutes.</summary>
+    public static string Resources(int variation, string videoMinutes)
+    {
+        string dir = HostProcess.NewDataDir();
+        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(dir, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Resources"), file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            if (file.EndsWith(".json"))
+            {
+                File.WriteAllText(to, File.ReadAllText(file).Replace("0-50;1-25;2-25;", variation + "-100;").Replace("\"videoPremiumTime\": 10,", "\"videoPremiumTime\": " + videoMinutes + ","));
+            }
+            else
+            {
+                File.Copy(file, to);
+            }
+        }
+        return dir;
+    }
+
+    public void Dispose() => listener.Close();
+}
+
+public class PremiumHostTests : IClassFixture<PremiumContent>
+{
+    private readonly PremiumContent content;
+
+    public PremiumHostTests(PremiumContent content) => this.content = content;
+
+    private string[] Run(string commands, params string[] more)
+    {
+        List<string> options = new List<string> { "--content", content.Url, "--resources", PremiumContent.Resources(0, "0.05") };
+        options.AddRange(more);
+        return HostProcess.Run(HostProcess.NewDataDir(), "wait 2;" + commands, options.ToArray()).Split("\n> ");
+    }
+
+    [Fact]
+    public void PremiumPictureAsksForPremiumAndAnUnpaidPurchaseLeavesItLocked()
+    {
+        string[] log = Run("click ArtItem#0;screen;click Subscribe;screen;click ResultClose;click Close;click ArtItem#0;screen");
+        Assert.Contains("PremiumMenuPopup", log[3]);
+        Assert.Contains("World: no picture open", log[3]);
+        Assert.Contains("PurchaseFailureReason: PaymentDeclined", log[4]);
+        Assert.Contains("Failure \"Purchase failed\"", log[5]);
+        Assert.Contains("PremiumMenuPopup", log[9]);
+        Assert.Contains("World: no picture open", log[9]);
+    }
+
+    [Fact]
+    public void OnAndroidNoAdFillsAndNoVideoCanBeWatched()
+    {
+        string[] log = Run("click ArtItem#0;click WatchVideo;screen;click Close;click ArtItem#2;screen", "--platform", "Android");
+        Assert.Contains("[Analytics] MediationTest_IronSource_Rewarded label=FetchFailed fetchFailedCount=1", log[0]);
+        Assert.Contains("[Analytics] MediationTest_IronSource_Interstitial label=FetchFailed", log[0]);
+        Assert.Contains("button WatchVideo is not interactable", log[3]);
+        Assert.Contains("WatchVideo [image] \"UNLIMITED access / to ALL pictures / for 0.05 minutes!\" (button, not interactable)", log[4]);
+        Assert.Contains("World: no picture open", log[4]);
+        Assert.Contains("World: picture pic1 open", log[7]);
+    }
+
+    [Fact]
+    public void VideoGrantsPremiumUntilItRunsOutThenTheBlockerLeadsToThePopup()
+    {
+        // The dummy video is watched to the end 3 times in 4 and may stay unready for a minute after: a run retries.
+        string[] log = null;
+        for (int run = 0; run < 4 && (log == null || !log[7].Contains("World: picture pic3 open")); run++)
+        {
+            log = Run("click ArtItem#0;click WatchVideo;click WatchVideo;click WatchVideo;click WatchVideo;screen;wait 4;screen;click Close;screen;tap 540 900;screen");
+        }
+        Assert.Matches("Timer \"00:0[23]\"", log[7]);
+        Assert.Contains("[Analytics] Premium_InGameplay label=VideoExpired", log[8]);
+        Assert.Contains("ScreenBlocker [image]", log[9]);
+        Assert.Contains("GameplayPremiumPopup", log[9]);
+        Assert.Contains("ScreenBlocker [image]", log[11]);
+        Assert.DoesNotContain("GameplayPremiumPopup", log[11]);
+        Assert.Contains("GameplayPremiumPopup", log[13]);
+    }
+}
+
+public class PremiumRulesTests : EngineTest, IClassFixture<PremiumContent>
+{
+    private readonly PremiumContent content;
+
+    public PremiumRulesTests(PremiumContent content) => this.content = content;
+
+    private void Start(int variation, string videoMinutes, string url = "")
+    {
+        Scene.Build(new HostOptions { DataPath = DataDir, ContentUrl = url, ResourcesPath = PremiumContent.Resources(variation, videoMinutes) }).Activate();
+        Program.Frames(Program.StartFrames);
+    }
+
+    [Fact]
+    public void PaidVipOpensPremiumPicturesWithoutThePopupAfterARestartToo()
+    {
+        UnityPurchasing.TestPurchasesSucceed = true;
+        try
+        {
+            Start(2, "10", content.Url);
+            Program.Wait(2f);
+            Program.Execute("click ArtItem#0");
+            Program.Execute("click BuyVip");
+            Assert.Contains("Success \"Success\"", Program.ScreenText());
+            Assert.Contains("World: picture pic3 open", Program.ScreenText());
+            UnityPurchasing.TestPurchasesSucceed = false;
+
+            Start(2, "10", content.Url);
+            Program.Wait(1f);
+            Program.Execute("click ArtItem#1");
+            Assert.Contains("World: picture pic2 open", Program.ScreenText());
+            Assert.DoesNotContain("Popup", Program.ScreenText());
+        }
+        finally
+        {
+            UnityPurchasing.TestPurchasesSucceed = false;
+            Scene.Unload();
+        }
+    }
+
+    /// <summary>Watches a video until one is watched to the end, restarting when the dummy has none ready.</summary>
+    private void WatchVideo()
+    {
+        bool granted = false;
+        for (int i = 0; i < 20 && !granted; i++)
+        {
+            if (!AdAdapter.Instance.IsRewardedVideoReady())
+            {
+                Start(0, "1");
+            }
+            PremiumController.Instance.WatchVideo(ok => granted = ok);
+        }
+        Assert.True(granted);
+    }
+
+    [Fact]
+    public void VideoPremiumTimeAddsUpAndSurvivesPauseAndRestart()
+    {
+        try
+        {
+            Start(0, "1");
+            WatchVideo();
+            Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, 58f, 60f);
+            WatchVideo();
+            Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, 117f, 120f);
+
+            Program.Wait(1.5f);
+            Program.Execute("click ArtItem#0");
+            Assert.Contains("World: picture Art01 open", Program.ScreenText());
+            Thread.Sleep(1000);
+            float left = PremiumController.Instance.TimeToEndPremiumForVideo;
+            Player.Pause(true);
+            Thread.Sleep(2000);
+            Player.Pause(false);
+            Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, left - 0.5f, left);
+            Program.Execute("click Back");
+            left = PremiumController.Instance.TimeToEndPremiumForVideo;
+            Thread.Sleep(2000);
+
+            Start(0, "1");
+            Assert.True(PremiumController.Instance.IsPremiumForVideo);
+            Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, left - 0.5f, left + 0.5f);
+        }
+        finally
+        {
+            Scene.Unload();
+        }
+    }
+
+    private sealed class Store : IInAppManager
+    {
+        public bool Subscribed;
+        public void BuyProduct(InAppProduct product) { }
+        public bool IsSubscriptionActive(InAppProduct product) => Subscribed && product == InAppProduct.SubscriptionWeekly;
+        public bool RestorePurchases() => false;
+        public string GetLocalizedPrice(InAppProduct product) => null;
+        public void RegisterToOnProductBought(Action<InAppProduct, bool> action) { }
+        public void UnregisterFromOnProductBought(Action<InAppProduct, bool> action) { }
+    }
+
+    [Fact]
+    public void RestoreRecordsAProductOnceAndVipOrSubscriptionRemovesAds()
+    {
+        Store store = new Store();
+        InAppManager.Instance = store;
+        try
+        {
+            InAppGranter.GrantInApp(InAppProduct.SubscriptionWeekly, false);
+            Assert.Empty(DeviceData.InAppsBought);
+            Assert.False(StoredDataHelper.HasNoAds());
+            store.Subscribed = true;
+            Assert.True(StoredDataHelper.HasNoAds());
+            store.Subscribed = false;
+
+            InAppGranter.GrantInApp(InAppProduct.VipAccess, true);
+            InAppGranter.GrantInApp(InAppProduct.VipAccess, true);
+            Assert.Equal(new[] { InAppProduct.VipAccess }, DeviceData.InAppsBought);
+            Assert.True(StoredDataHelper.HasNoAds());
+            InAppGranter.GrantInApp(InAppProduct.VipAccess, false);
+            Assert.Equal(2, DeviceData.InAppsBought.Count);
+        }
+        finally
+        {
+            InAppManager.Instance = null;
+        }
+    }
+
+    private sealed class Listener : IStoreListener
+    {
+        public IStoreController Controller;
+        public void OnInitialized(IStoreController controller, IExtensionProvider extensions) => Controller = controller;
+        public void OnInitializeFailed(InitializationFailureReason error) { }
+        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args) => PurchaseProcessingResult.Complete;
+        public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) { }
+    }
+
+    private sealed class Receipt : IPurchaseReceipt
+    {
+        public string productID { get; set; }
+        public DateTime purchaseDate { get; set; }
+        public string transactionID => "t";
+    }
+
+    [Fact]
+    public void SubscriptionIsJudgedFromReceiptsAndAPassedExpiryIsRefreshedOnlyEveryRefreshSeconds()
+    {
+        const string weekly = "com.standin.colorbynumber.weekly";
+        Dictionary<string, TimeSpan> periods = (Dictionary<string, TimeSpan>)typeof(SubscriptionTracker_UnityIAP)
+            .GetField("Periods", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        periods[weekly] = TimeSpan.FromDays(7);
+        try
+        {
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+            builder.AddProduct("com.standin.colorbynumber.vip", ProductType.NonConsumable).AddProduct(weekly, ProductType.Subscription);
+            Listener listener = new Listener();
+            UnityPurchasing.Initialize(listener, builder);
+            int hardRefreshes = 0;
+            SubscriptionTracker_UnityIAP tracker = new SubscriptionTracker_UnityIAP(60, () => hardRefreshes++);
+            tracker.Init(builder, listener.Controller);
+            tracker.RefreshSubscriptions();
+            Assert.False(tracker.IsSubscriptionActive(InAppProduct.SubscriptionWeekly));
+
+            UnityPurchasing.TestPurchasesSucceed = true;
+            listener.Controller.InitiatePurchase("com.standin.colorbynumber.vip");
+            listener.Controller.InitiatePurchase(weekly);
+            Assert.False(tracker.IsSubscriptionActive(InAppProduct.VipAccess));
+            Assert.True(tracker.IsSubscriptionActive(InAppProduct.SubscriptionWeekly));
+
+            tracker.RefreshSubscriptionAfterPurchase(new Receipt { productID = weekly, purchaseDate = DateTime.UtcNow.AddDays(-8) });
+            Assert.False(tracker.IsSubscriptionActive(InAppProduct.SubscriptionWeekly));
+            Assert.Equal(1, hardRefreshes);
+            Player.Frame(59f);
+            tracker.RefreshSubscriptionsIfRequiredTimePassed();
+            Assert.Equal(1, hardRefreshes);
+            Player.Frame(2f);
+            tracker.RefreshSubscriptionsIfRequiredTimePassed();
+            tracker.RefreshSubscriptionsIfRequiredTimePassed();
+            Assert.Equal(2, hardRefreshes);
+
+            tracker.RefreshSubscriptionAfterPurchase(new Receipt { productID = weekly, purchaseDate = DateTime.UtcNow.AddDays(-1) });
+            Assert.True(tracker.IsSubscriptionActive(InAppProduct.SubscriptionWeekly));
+        }
+        finally
+        {
+            UnityPurchasing.TestPurchasesSucceed = false;
+            periods.Remove(weekly);
+        }
+    }
+}

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+public class RemoteContentProcessTests
+{
+    [Fact]
+    public void RemotePicturesComeFirstDownloadOpenAndRetryAfterAFailure()
+    {
+        using (PictureServer server = new PictureServer())
+        {
+            server.Index = server.Url + "arts\n3,pic3,1,0\nnot,a,line\n2,pic2,1,1\n1,pic1,1,0\n";
+            server.Files["/arts/pic3.dat"] = PictureServer.Encrypt("Art03.png", Scene.AESKey);
+            server.Files["/arts/pic2.dat"] = PictureServer.Encrypt("Art02.png", Scene.AESKey);
+            server.Files["/arts/pic1.dat"] = PictureServer.Encrypt("Art01.png", Scene.AESKey);
+            server.FailOnce.Add("/arts/pic1.dat");
+            string data = HostProcess.NewDataDir();
+            string log = HostProcess.Run(data, "wait 1.5;screen;click ArtItem#2;wait 1;screen;click ArtItem#1;click Close;"
+                + "click ArtItem#0;tile 5 5;wait 1;tile 5 5;screen", "--content", server.Url + "index.txt");
+            string[] s = log.Split("> screen\n").Skip(1).Select(x => x.Substring(0, x.IndexOf("  World:"))).ToArray();
+            string[] items = s[0].Split('\n').Where(l => l.Contains("ArtItem [")).ToArray();
+
+            Assert.Contains("[Error] Remote art parsing failed !", log);
+            Assert.Equal(8, items.Length);
+            Assert.Equal("  ArtItem [FrameFree] [image] (button)", items[0]);
+            Assert.Equal("  ArtItem [FramePremium] [image] (button)", items[1]);
+            Assert.Equal("  ArtItem [FrameFree] \"No connection. Tap to retry\" (button)", items[2]);
+            Assert.Equal("  ArtItem [FrameFree] [Art01] (button)", items[3]);
+            Assert.Contains("  ArtItem [FrameFree] [image] (button)\n  ArtItem [FramePremium] [image] (button)\n  ArtItem [FrameFree] [image] (button)\n"
+                + "  ArtItem [FrameFree] [Art01] (button)", s[1]);
+            Assert.Contains("[Analytics] Premium_PopupInScroll label=Displayed", log);
+            Assert.Contains("World: picture pic3 open, mode Normal, 1/256 pixels correct", log);
+            Assert.True(File.Exists(Path.Combine(data, "RA_pic1.dat")) && File.Exists(Path.Combine(data, "RA_pic2.dat")));
+            Assert.Equal(new[] { "1,pic1,1,0", "2,pic2,1,1", "3,pic3,1,0" }, File.ReadAllLines(Path.Combine(data, "RemoteContent.dat")));
+        }
+    }
+}
+
+public class RemoteContentRulesTests : EngineTest, IDisposable
+{
+    void IDisposable.Dispose()
+    {
+        Scene.Unload();
+        Dispose();
+    }
+
+    private static readonly MethodInfo Merge = typeof(ArtsInfoProvider).GetMethod("MergeLists", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    private static RemoteArtInfo Remote(int remoteId, string id) => RemoteArtInfo.Parse(remoteId + "," + id + ",1,0");
+
+    [Fact]
+    public void MergeKeepsRemoteIdsDescendingAheadOfLocalsAndSkipsKnownIds()
+    {
+        ArtsInfoProvider provider = Player.CreateRoot("Provider").AddComponent<ArtsInfoProvider>();
+        List<IArtInfo> list = new List<IArtInfo>();
+        Merge.Invoke(provider, new object[] { list, new List<RemoteArtInfo> { Remote(4, "r4") } });
+        Assert.Equal("r4", string.Join(",", list.Select(a => a.ID)));
+
+        list = new List<IArtInfo> { Remote(5, "r5"), Remote(2, "r2"), new ArtInfo("L1", null, null, false), new ArtInfo("L2", null, null, false) };
+        Merge.Invoke(provider, new object[] { list, new List<RemoteArtInfo> { Remote(3, "r3"), Remote(6, "r6"), Remote(1, "r1"), Remote(5, "dup5"), Remote(4, "r4") } });
+        Assert.Equal("6,5,4,3,2,1,-1,-1", string.Join(",", list.Select(a => a.RemoteID)));
+        Assert.Equal("r6,r5,r4,r3,r2,r1", string.Join(",", list.Take(6).Select(a => a.ID)));
+    }
+
+    [Fact]
+    public void ContentFileIsFetchedAgainAfterTheRefreshTimeOrHalfAMinuteWhileNoneArrived()
+    {
+        Scene.Build(new HostOptions { DataPath = DataDir }).Activate();
+        Program.Frames(Program.StartFrames);
+        ArtsInfoProvider provider = Player.AllGameObjects.Select(go => go.GetComponent<ArtsInfoProvider>()).First(p => p != null);
+        FieldInfo last = typeof(ArtsInfoProvider).GetField("lastTimeContentFileDownloaded", BindingFlags.Instance | BindingFlags.NonPublic);
+        FieldInfo arrived = typeof(ArtsInfoProvider).GetField("wasContentFileDownloaded", BindingFlags.Instance | BindingFlags.NonPublic);
+        Func<double, bool, bool> refreshes = (secondsAgo, wasDownloaded) =>
+        {
+            last.SetValue(provider, DateTime.UtcNow.AddSeconds(-secondsAgo));
+            arrived.SetValue(provider, wasDownloaded);
+            Program.Frames(300);
+            return (DateTime.UtcNow - (DateTime)last.GetValue(provider)).TotalSeconds < 5;
+        };
+
+        Assert.False(refreshes(40, true));
+        Assert.True(refreshes(70, true));
+        Assert.False(refreshes(20, false));
+        Assert.True(refreshes(40, false));
+    }
+
+    [Fact]
+    public void APictureIdLeadingOutOfTheDataFolderIsRefusedAndNotShown()
+    {
+        BuiltScene scene = Scene.Build(new HostOptions { DataPath = DataDir });
+        scene.Activate();
+        Program.Frames(Program.StartFrames);
+        string name = "escape" + Guid.NewGuid().ToString("N");
+        string outside = Path.GetFullPath(Path.Combine(DataDir, "..", name + ".dat"));
+        RemoteArtInfo evil = Remote(9, "x/../../" + name);
+        List<string> reports = new List<string>();
+        Action<string, bool> listen = (id, ok) => reports.Add(id + ":" + ok);
+        RemoteContentController.OnRemoteArtDownloaded += listen;
+        MethodInfo downloaded = typeof(RemoteContentController).GetMethod("OnRemoteArtDownloadedCallback", BindingFlags.Instance | BindingFlags.NonPublic);
+        try
+        {
+            downloaded.Invoke(scene.RemoteContent, new object[] { new byte[] { 1, 2, 3 }, evil });
+            Assert.False(File.Exists(outside));
+            File.WriteAllBytes(outside, PictureServer.Encrypt("Art01.png", Scene.AESKey));
+            Assert.False(evil.IsSpriteAvailable());
+
+            downloaded.Invoke(scene.RemoteContent, new object[] { PictureServer.Encrypt("Art01.png", Scene.AESKey), Remote(8, "fine") });
+            Assert.Equal(new[] { "x/../../" + name + ":False", "fine:True" }, reports);
+            Assert.Equal(new[] { "8,fine,1,0" }, File.ReadAllLines(Path.Combine(DataDir, "RemoteContent.dat")));
+            Assert.Equal(16, Remote(8, "fine").Sprite.texture.width);
+        }
+        finally
+        {
+            RemoteContentController.OnRemoteArtDownloaded -= listen;
+            File.Delete(outside);
+        }
+    }
+}
+
+/// <summary>Serves Index at /index.txt and Files by path on 127.0.0.1 (a free port); a path in FailOnce answers 503 the first time.</summary>
+public sealed class PictureServer : IDisposable
+{
+    private readonly HttpListener listener = new HttpListener();
+    public readonly string Url;
+    public volatile string Index;
+    public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+    public readonly HashSet<string> FailOnce = new HashSet<string>();
+
+    public PictureServer()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        listener.Prefixes.Add(Url);
+        listener.Start();
+        Task.Run(Serve);
+    }
+
+    /// <summary>A picture of Resources/Arts as the content server holds it: RC2-CBC under the key, as README says.</summary>
+    public static byte[] Encrypt(string art, byte[] k)
+    {
+        using (RC2 rc2 = RC2.Create())
+        {
+            rc2.Key = SHA256.HashData(k).AsSpan(0, 16).ToArray();
+            return rc2.EncryptCbc(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Arts", art)), MD5.HashData(k).AsSpan(0, 8).ToArray());
+        }
+    }
+
+    private void Serve()
+    {
+        try
+        {
+            while (true)
+            {
+                HttpListenerContext c = listener.GetContext();
+                string path = c.Request.Url.AbsolutePath;
+                byte[] body = path == "/index.txt" ? Encoding.UTF8.GetBytes(Index) : Files.GetValueOrDefault(path);
+                lock (FailOnce)
+                {
+                    c.Response.StatusCode = FailOnce.Remove(path) ? 503 : body == null ? 404 : 200;
+                }
+                if (c.Response.StatusCode == 200)
+                {
+                    c.Response.OutputStream.Write(body, 0, body.Length);
+                }
+                c.Response.Close();
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    public void Dispose() => listener.Close();
+}

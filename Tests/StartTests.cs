@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+public class StartProcessTests
+{
+    /// <summary>The text printed by each `screen`, in order.</summary>
+    private static List<string> Screens(string log) =>
+        log.Split("> screen\n").Skip(1).Select(s => s.Substring(0, s.IndexOf("  World:"))).ToList();
+
+    private static string Pressed(string screen) =>
+        screen.Split('\n').Single(l => l.Contains("Category [CategoryPressed]")).Split('"')[1];
+
+    private static string Items(string screen) =>
+        string.Join(",", screen.Split('\n').Where(l => l.Contains("ArtItem [")).Select(l => l.Split('[')[2].Split(']')[0]));
+
+    [Fact]
+    public void StartTabsSwipesAndSecondPageWhileBadCommandsOnlyPrintErrors()
+    {
+        string log = HostProcess.Run(HostProcess.NewDataDir(),
+            "screen;click Sandbox;screen;drag 900 1000 100 1000;screen;drag 900 1000 100 1000;screen;drag 100 1000 900 1000;screen;drag 900 1000 100 1000;"
+            + "bogus;click Nope;scroll ScrollView 0;screen");
+        List<string> s = Screens(log);
+        Assert.Equal(6, s.Count);
+        Assert.Equal(new[] { "My Gallery", "All", "Sandbox" }, s[0].Split('\n').Where(l => l.Contains("Category [")).Select(l => l.Split('"')[1]));
+        Assert.Equal("All", Pressed(s[0]));
+        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08", Items(s[0]));
+        Assert.Equal("Sandbox", Pressed(s[1]));
+        Assert.Contains("AddSandboxArt", s[1]);
+        Assert.Equal(string.Empty, Items(s[1]));
+        Assert.Equal("My Gallery", Pressed(s[2]));
+        Assert.DoesNotContain("AddSandboxArt", s[2]);
+        Assert.Equal("All", Pressed(s[3]));
+        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08", Items(s[3]));
+        Assert.Equal("My Gallery", Pressed(s[4]));
+        Assert.Contains("[Host] error: unknown command bogus", log);
+        Assert.Contains("[Host] error: no button Nope", log);
+        Assert.Equal("All", Pressed(s[5]));
+        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08,Art09,Art10,Art11,Art12", Items(s[5]));
+    }
+
+    [Fact]
+    public void StartingAgainWithTheSameDataFindsTheSameState()
+    {
+        string data = HostProcess.NewDataDir();
+        HostProcess.Run(data, "click ArtItem#2;tile 5 5;frames 30;tile 5 5;click Back;click Back");
+        string log = HostProcess.Run(data, "screen;click My Gallery;screen;click ArtItem#0;screen");
+        List<string> s = Screens(log);
+        Assert.Equal("All", Pressed(s[0]));
+        Assert.Equal("Art03", Items(s[1]));
+        Assert.Contains("World: picture Art03 open, mode Normal, 1/256 pixels correct", log);
+    }
+}
+
+public class StartRulesTests : EngineTest
+{
+    [Fact]
+    public void CategoriesFollowArtDbOrderAndNextPreviousWrapOnlyWhenAllowed()
+    {
+        Assert.Equal(ArtCategory.Other, ArtDBHelper.GetDefaultCategory());
+        Assert.Equal(new[] { ArtCategory.MyGallery, ArtCategory.Other, ArtCategory.Sandbox },
+            ArtDBHelper.OrderCategoryList(new List<ArtCategory> { ArtCategory.Sandbox, ArtCategory.Other, ArtCategory.MyGallery }));
+        Assert.Equal(new[] { ArtCategory.MyGallery, ArtCategory.Sandbox },
+            ArtDBHelper.OrderCategoryList(new List<ArtCategory> { ArtCategory.Sandbox, ArtCategory.MyGallery }));
+        Assert.Equal(ArtCategory.Sandbox, ArtDBHelper.GetNextCategory(ArtCategory.Other, true));
+        Assert.Equal(ArtCategory.MyGallery, ArtDBHelper.GetNextCategory(ArtCategory.Sandbox, true));
+        Assert.Equal(ArtCategory.Sandbox, ArtDBHelper.GetNextCategory(ArtCategory.Sandbox, false));
+        Assert.Equal(ArtCategory.Other, ArtDBHelper.GetPreviousCategory(ArtCategory.Sandbox, true));
+        Assert.Equal(ArtCategory.Sandbox, ArtDBHelper.GetPreviousCategory(ArtCategory.MyGallery, true));
+        Assert.Equal(ArtCategory.MyGallery, ArtDBHelper.GetPreviousCategory(ArtCategory.MyGallery, false));
+    }
+
+    [Fact]
+    public void AllPagesAreRangesAndARemoteIdGapEmptiesThePageUntilTheIndexFillsIt()
+    {
+        using (ContentServer server = new ContentServer())
+        {
+            server.Index = server.Url + "arts\n5,r5,1,0\n4,r4,1,0\n2,r2,1,0\n";
+            BuiltScene scene = Scene.Build(new HostOptions { DataPath = DataDir, ContentUrl = server.Url + "index.txt" });
+            scene.Activate();
+            Program.Frames(Program.StartFrames);
+            WaitForContent(scene);
+            ArtsInfoProvider provider = Player.AllGameObjects.Select(go => go.GetComponent<ArtsInfoProvider>()).First(p => p != null);
+            string answer = "pending";
+            Action<int, int, bool> page = (start, count, download) =>
+            {
+                answer = "pending";
+                provider.GetArtsInfo(l => answer = l == null ? "null" : string.Join(",", l.Select(a => a.ID)), start, count, "Other", download);
+            };
+
+            page(0, 8, false);
+            Assert.Equal("null", answer);
+
+            server.Index = server.Url + "arts\n5,r5,1,0\n4,r4,1,0\n3,r3,1,0\n2,r2,1,0\n";
+            page(0, 8, true);
+            Assert.Equal("pending", answer);
+            WaitForContent(scene);
+            Assert.Equal("r5,r4,r3,r2,Art01,Art02,Art03,Art04", answer);
+
+            page(8, 8, false);
+            Assert.Equal("Art05,Art06,Art07,Art08,Art09,Art10,Art11,Art12", answer);
+            page(12, 8, false);
+            Assert.Equal("Art09,Art10,Art11,Art12", answer);
+            page(16, 8, false);
+            Assert.Equal("null", answer);
+            page(20, 8, false);
+            Assert.Equal("null", answer);
+        }
+    }
+
+    private static void WaitForContent(BuiltScene scene)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(10);
+        do
+        {
+            Thread.Sleep(10);
+            Program.Frames(1);
+        }
+        while (scene.RemoteContent.LoadingContentInfo && DateTime.UtcNow < end);
+        Assert.False(scene.RemoteContent.LoadingContentInfo);
+    }
+
+    /// <summary>Serves Index at every path ending in index.txt on 127.0.0.1; anything else is 404.</summary>
+    private sealed class ContentServer : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        public readonly string Url;
+        public volatile string Index;
+
+        public ContentServer()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            Task.Run(Serve);
+        }
+
+        private void Serve()
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext c = listener.GetContext();
+                    byte[] body = Encoding.UTF8.GetBytes(Index);
+                    c.Response.StatusCode = c.Request.Url.AbsolutePath.EndsWith("index.txt") ? 200 : 404;
+                    if (c.Response.StatusCode == 200)
+                    {
+                        c.Response.OutputStream.Write(body, 0, body.Length);
+                    }
+                    c.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public void Dispose() => listener.Close();
+    }
+}
