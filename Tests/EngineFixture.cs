@@ -4,6 +4,8 @@ using System.Text;
 using StandIn;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 [CollectionDefinition("Engine", DisableParallelization = true)]
 public class EngineCollection
 {

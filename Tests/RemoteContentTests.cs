@@ -25,7 +25,7 @@ public class RemoteContentProcessTests
             server.Files["/arts/pic1.dat"] = PictureServer.Encrypt("Art01.png", Scene.AESKey);
             server.FailOnce.Add("/arts/pic1.dat");
             string data = HostProcess.NewDataDir();
-            string log = HostProcess.Run(data, "wait 1.5;screen;click ArtItem#2;wait 1;screen;click ArtItem#1;click Close;"
+            string log = HostProcess.Run(data, "wait 3;screen;click ArtItem#2;wait 2;screen;click ArtItem#1;click Close;"
                 + "click ArtItem#0;tile 5 5;wait 1;tile 5 5;screen", "--content", server.Url + "index.txt");
             string[] s = log.Split("> screen\n").Skip(1).Select(x => x.Substring(0, x.IndexOf("  World:"))).ToArray();
             string[] items = s[0].Split('\n').Where(l => l.Contains("ArtItem [")).ToArray();

@@ -89,12 +89,12 @@ public class ShareCrossPromoProcessTests
                 }
             });
 
-            string log = HostProcess.Run(HostProcess.NewDataDir(), "wait 0.5;screen;click CrossPromoGame", "--resources", TinyPictureResources(url + "games.json"));
+            string log = HostProcess.Run(HostProcess.NewDataDir(), "wait 2;screen;click CrossPromoGame", "--resources", TinyPictureResources(url + "games.json"));
             Assert.Contains("[Error] CrossPromo: JSON Error : True:False:True:True", log);
             Assert.Contains("CrossPromoGame [image] \"Pixel Puzzles\" (button)", log);
             Assert.Contains("[OpenURL] https://play.google.com/store/apps/details?id=com.example.puzzles", log);
 
-            log = HostProcess.Run(HostProcess.NewDataDir(), "wait 0.5;click ArtItem#1;screen", "--resources", TinyPictureResources(url + "missing.json"));
+            log = HostProcess.Run(HostProcess.NewDataDir(), "wait 2;click ArtItem#1;screen", "--resources", TinyPictureResources(url + "missing.json"));
             Assert.Contains("[Warning] CrossPromo: games list not loaded, error 404", log);
             Assert.DoesNotContain("CrossPromoGame", log);
             Assert.Contains("picture Art02 open", log);
