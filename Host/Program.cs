@@ -471,10 +471,23 @@ public static class Program
             }
         }
         sb.Append(" open, mode ").Append(GameDirector.CurrentGameMode);
-        if (GameDirector.CurrentGameMode == GameMode.Normal)
+        bool normal = GameDirector.CurrentGameMode == GameMode.Normal;
+        if (normal)
         {
             sb.Append(", ").Append(s.ArtTexture.GetCorrectPixels()).Append('/').Append(s.ArtTexture.GetAllPixels()).Append(" pixels correct");
         }
+        object picture = normal ? s.ArtTexture : s.SandboxTexture;
+        CustomTexture2D t = (CustomTexture2D)picture.GetType().GetField(normal ? "texture" : "textureAdapter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(picture);
+        int painted = 0;
+        for (int y = 0; y < t.Height; y++)
+        {
+            for (int x = 0; x < t.Width; x++)
+            {
+                Color pixel = t[x, y];
+                painted += (normal ? pixel.b.AsColor0_255().GetBit(128) && pixel.g.AsColor0_255() != 0 : pixel.a > 0) ? 1 : 0;
+            }
+        }
+        sb.Append(", ").Append(painted).Append(" painted");
         Camera c = s.GameCamera;
         sb.Append(string.Format(CultureInfo.InvariantCulture, ", camera ({0:0.#}, {1:0.#}) zoom {2:0.#}", c.transform.position.x, c.transform.position.y, c.orthographicSize));
         return sb.ToString();

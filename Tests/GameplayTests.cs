@@ -76,15 +76,15 @@ public class GameplayProcessTests
         List<string> s = Screens(log);
         Assert.Contains("Color1 [image #FF0000] \"1\"", s[0]);
         Assert.Contains("Color2 [image #0000FF] \"2\"", s[0]);
-        Assert.Equal("picture Art01 open, mode Normal, 2/5 pixels correct, camera (8, 6) zoom 10", w[0]);
+        Assert.Equal("picture Art01 open, mode Normal, 2/5 pixels correct, 2 painted, camera (8, 6) zoom 10", w[0]);
         Assert.Contains("1/5 pixels", w[1]);
         Assert.Contains("2/5 pixels", w[2]);
-        // Finished: the camera zooms out to the preview and stays there while the timelapse plays (taps do nothing).
-        Assert.Equal("picture Art01 open, mode Normal, 5/5 pixels correct, camera (8, 6) zoom 16", w[3]);
-        Assert.Equal(w[3], w[4]);
+        // Finished: the timelapse clears the picture and repaints it at the preview zoom; taps do nothing meanwhile.
+        Assert.Equal("picture Art01 open, mode Normal, 5/5 pixels correct, 0 painted, camera (8, 6) zoom 16", w[3]);
+        Assert.Equal("picture Art01 open, mode Normal, 5/5 pixels correct, 5 painted, camera (8, 6) zoom 16", w[4]);
         Assert.Contains("FinishedColoring pictureID=Art01", log);
         // The timelapse has ended: input is back, a tap zooms in to the start position.
-        Assert.EndsWith("5/5 pixels correct, camera (8, 6) zoom 10", w[5]);
+        Assert.EndsWith("5/5 pixels correct, 5 painted, camera (8, 6) zoom 10", w[5]);
         Assert.Equal("no picture open", w[6]);
         Assert.StartsWith("Art01*,Art02,Art03", Items(s[6]));
         Assert.Equal("Art03,Art01*", Items(s[7]));
@@ -104,8 +104,8 @@ public class GameplayProcessTests
         string log = HostProcess.Run(data, "click ArtItem#0;tile 4 4;frames 30;click Color2;tile 4 4;screen;drag 300 912 900 912;frames 30;screen;tile -2 8;tile 7 7;frames 5;screen",
             "--resources", GameplayData.Resources);
         List<string> w = Worlds(log);
-        Assert.Equal("picture Art01 open, mode Normal, 0/5 pixels correct, camera (8, 6) zoom 10", w[0]);
-        Assert.Equal("picture Art01 open, mode Normal, 0/5 pixels correct, camera (2, 6) zoom 10", w[1]);
+        Assert.Equal("picture Art01 open, mode Normal, 0/5 pixels correct, 1 painted, camera (8, 6) zoom 10", w[0]);
+        Assert.Equal("picture Art01 open, mode Normal, 0/5 pixels correct, 1 painted, camera (2, 6) zoom 10", w[1]);
         Assert.Equal(w[1], w[2]);
         Assert.DoesNotContain("StartedColoringCorrectly", log);
         Assert.DoesNotContain("[Host] error", log);
@@ -118,7 +118,7 @@ public class GameplayProcessTests
         string data = HostProcess.NewDataDir();
         string log = HostProcess.Run(data, "click Sandbox;click AddSandboxArt;frames 30;tile 30 30;tile 31 30;click Color0;tile 31 30;screen;click Back;click Back;screen");
         List<string> w = Worlds(log);
-        Assert.Matches("^picture [0-9a-f-]{36} open, mode Sandbox, camera \\(32, 30\\) zoom 10$", w[0]);
+        Assert.Matches("^picture [0-9a-f-]{36} open, mode Sandbox, 1 painted, camera \\(32, 30\\) zoom 10$", w[0]);
         string id = w[0].Split(' ')[1];
         Assert.Equal("no picture open", w[1]);
         Assert.Single(Screens(log)[1].Split('\n'), l => l.Contains("ArtItem ["));
@@ -130,7 +130,7 @@ public class GameplayProcessTests
         Assert.Single(drawing.GetPixels(), c => c.a > 0f);
 
         log = HostProcess.Run(data, "click Sandbox;click ArtItem;frames 30;screen");
-        Assert.Equal("picture " + id + " open, mode Sandbox, camera (32, 30) zoom 10", Worlds(log)[0]);
+        Assert.Equal("picture " + id + " open, mode Sandbox, 1 painted, camera (32, 30) zoom 10", Worlds(log)[0]);
     }
 }
 
