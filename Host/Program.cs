@@ -435,7 +435,7 @@ public static class Program
         text = text == null ? string.Empty : Regex.Replace(text, "<[^>]*>", string.Empty).Replace("\r", string.Empty).Replace("\n", " / ").Trim();
         if (text.Length > 0)
         {
-            result += " \"" + (text.Length > 90 ? text.Substring(0, 87) + "..." : text) + "\"";
+            result += " \"" + text + "\"";
         }
         return result;
     }

@@ -111,13 +111,13 @@ public static partial class Scene
         Set(info, "screenBlockerAfterUsedPremiumForVideo", screenBlocker);
         Set(info, "premiumPopup", BuildPremiumPopup(typeof(UIGameplayPremiumPopup), "GameplayPremiumPopup", gameplay, s));
 
-        DebugCompletedPixels debugPixels = Add<DebugCompletedPixels>("DebugCompletedPixels", gameplay, false);
-        debugPixels.txt = Tmp("Text", debugPixels.transform, string.Empty);
+        DebugCompletedPixels debugPixels = Add<DebugCompletedPixels>("DebugCompletedPixels", gameplay);
+        debugPixels.txt = Tmp("CompletedPixels", debugPixels.transform, string.Empty);
         debugPixels.art = s.ArtTexture;
 
         Set(m.ExperimentRage, "premiumPopup", BuildPremiumPopup(typeof(PremiumExperimentPopup), "PremiumExperimentPopup", ui, s));
-        GTMTest gtmTest = Add<GTMTest>("GTMTest", ui, false);
-        gtmTest.text = Add<Text>("Text", gtmTest.transform);
+        GTMTest gtmTest = Add<GTMTest>("GTMTest", ui);
+        gtmTest.text = Add<Text>("RemoteConfigValues", gtmTest.transform);
 
         Set(s.UIController, "uiMain", s.UIMain);
         Set(s.UIController, "uiGameplay", s.UIGameplay);

@@ -64,9 +64,9 @@ public class ConfigOffersHostTests
         Assert.Equal(3, Regex.Matches(log, @"Offers_BottomPopup\w+ label=Displayed").Count);
         Assert.Single(Regex.Matches(log, Regex.Escape("[OpenURL] https://www.facebook.com/sampleartpage/")));
         Assert.Single(Regex.Matches(log, Regex.Escape("[OpenURL] https://www.instagram.com/sampleartpage/")));
-        Assert.DoesNotContain("Offer", screens[1]);
+        Assert.DoesNotContain("OfferText", screens[1]);
 
-        Assert.DoesNotContain("Offer", HostProcess.Run(data, "screen", "--resources", res));
+        Assert.DoesNotContain("OfferText", HostProcess.Run(data, "screen", "--resources", res));
     }
 }
 
@@ -219,9 +219,6 @@ public class ConfigOffersRulesTests : EngineTest
         Scene.Build(new HostOptions { DataPath = DataDir }).Activate();
         Program.Frames(Program.StartFrames);
         GameObject display = Player.AllGameObjects.First(g => g.name == "GTMTest");
-        Assert.False(display.activeSelf);
-        display.SetActive(true);
-        Program.Frames(1);
 
         string text = display.GetComponent<GTMTest>().text.text;
         foreach (string line in new[]
