@@ -11,54 +11,30 @@ using Xunit;
 
 public class ConfigOffersHostTests
 {
-    /// <summary>A copy of the shipped Resources with GTM/container.json edited (pairs of old, new text).</summary>
-    private static string CopyResources(params string[] edits)
-    {
-        string from = Path.Combine(AppContext.BaseDirectory, "Resources");
-        string to = HostProcess.NewDataDir();
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(to, Path.GetRelativePath(from, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-        string container = Path.Combine(to, "GTM", "container.json");
-        string text = File.ReadAllText(container);
-        for (int i = 0; i < edits.Length; i += 2)
-        {
-            text = text.Replace(edits[i], edits[i + 1]);
-        }
-        File.WriteAllText(container, text);
-        return to;
-    }
-
-    private static string[] Screens(string log) =>
-        log.Split("> screen\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-
     [Fact]
     public void VariationDrawnOnFirstStartIsKeptAfterRestart()
     {
         string data = HostProcess.NewDataDir();
-        string first = HostProcess.Run(data, "screen", "--resources", CopyResources("0-50;1-25;2-25;", "2-1;"));
+        string first = HostProcess.Run(data, "screen", "--resources", HostProcess.CopyResources("container.json", "0-50;1-25;2-25;", "2-1;"));
         Assert.Contains("[Log] ExperimentManager. SetRandomExperiment - Index: 2", first);
         Assert.DoesNotContain("OfferClose", first);
 
-        string second = HostProcess.Run(data, "click ArtItem#0;click GetPremium;screen", "--resources", CopyResources("0-50;1-25;2-25;", "1-1;"));
+        string second = HostProcess.Run(data, "click ArtItem#0;click GetPremium;screen", "--resources", HostProcess.CopyResources("container.json", "0-50;1-25;2-25;", "1-1;"));
         Assert.DoesNotContain("SetRandomExperiment", second);
-        Assert.Contains("BuyVip [image] \"Get VIP\"", Screens(second)[0]);
+        Assert.Contains("BuyVip [image] \"Get VIP\"", HostProcess.Screens(second)[0]);
         Assert.DoesNotContain("for 3 minutes", second);
     }
 
     [Fact]
     public void OfferShowsWhenTimesAllowAndATakenOfferNeverReturns()
     {
-        string res = CopyResources("\"600\"", "\"0\"", "\"120\"", "\"0\"", "\"1800\"", "\"0\"", "0-50;1-25;2-25;", "0-1;");
+        string res = HostProcess.CopyResources("container.json", "\"600\"", "\"0\"", "\"120\"", "\"0\"", "\"1800\"", "\"0\"", "0-50;1-25;2-25;", "0-1;");
         string data = HostProcess.NewDataDir();
         string menu = "click ArtItem#0;click Back;";
         string take = "click OfferLike;click OfferFollow;";
         string log = HostProcess.Run(data, "screen;click OfferClose;" + menu + take + menu + take + menu + "screen", "--resources", res);
 
-        string[] screens = Screens(log);
+        string[] screens = HostProcess.Screens(log);
         Assert.Contains("OfferClose [image] \"X\" (button)", screens[0]);
         Assert.Single(Regex.Matches(log, @"Offers_BottomPopup\w+ label=Skipped"));
         Assert.Equal(3, Regex.Matches(log, @"Offers_BottomPopup\w+ label=Displayed").Count);
@@ -216,8 +192,7 @@ public class ConfigOffersRulesTests : EngineTest
     [Fact]
     public void GtmTestShowsEveryParameterOfTheShippedContainer()
     {
-        Scene.Build(new HostOptions { DataPath = DataDir }).Activate();
-        Program.Frames(Program.StartFrames);
+        StartScene();
         GameObject display = Player.AllGameObjects.First(g => g.name == "GTMTest");
 
         string text = display.GetComponent<GTMTest>().text.text;

@@ -26,6 +26,15 @@ public abstract class EngineTest : IDisposable
         AESKeyProvider.Key = Encoding.UTF8.GetBytes("test key");
     }
 
+    /// <summary>Builds the Host's scene on DataDir and runs its start frames.</summary>
+    protected BuiltScene StartScene(string contentUrl = "", string resources = null)
+    {
+        BuiltScene scene = Scene.Build(new HostOptions { DataPath = DataDir, ContentUrl = contentUrl, ResourcesPath = resources });
+        scene.Activate();
+        Program.Frames(Program.StartFrames);
+        return scene;
+    }
+
     public void Dispose()
     {
         Scene.Unload();

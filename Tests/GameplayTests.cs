@@ -12,25 +12,8 @@ using Xunit;
 /// </summary>
 public static class GameplayData
 {
-    private static readonly Lazy<string> resources = new Lazy<string>(() =>
-    {
-        string source = Path.Combine(AppContext.BaseDirectory, "Resources");
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests", "gameplay-" + Guid.NewGuid().ToString("N"));
-        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(dir, Path.GetRelativePath(source, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-        Texture2D art = new Texture2D(16, 16, TextureFormat.RGBA32, false);
-        art.SetPixels(Enumerable.Repeat(Color.clear, 256).ToArray());
-        foreach (int[] p in new[] { new[] { 4, 4, 1 }, new[] { 5, 4, 1 }, new[] { 4, 5, 1 }, new[] { 5, 5, 2 }, new[] { 6, 5, 2 } })
-        {
-            art.SetPixel(p[0], p[1], p[2] == 1 ? new Color(1f, 0f, 0f, 1f) : new Color(0f, 0f, 1f, 1f));
-        }
-        File.WriteAllBytes(Path.Combine(dir, "Arts", "Art01.png"), art.EncodeToPNG());
-        return dir;
-    });
+    private static readonly Lazy<string> resources = new Lazy<string>(() => HostProcess.Art01(HostProcess.CopyResources(),
+        (4, 4, HostProcess.Red), (5, 4, HostProcess.Red), (4, 5, HostProcess.Red), (5, 5, HostProcess.Blue), (6, 5, HostProcess.Blue)));
 
     public static string Resources => resources.Value;
 
@@ -60,11 +43,6 @@ public class GameplayProcessTests
     private static List<string> Worlds(string log) =>
         log.Split('\n').Where(l => l.StartsWith("  World: ")).Select(l => l.Substring(9)).ToList();
 
-    private static List<string> Screens(string log) => log.Split("> screen\n").Skip(1).ToList();
-
-    private static string Items(string screen) =>
-        string.Join(",", screen.Split('\n').Where(l => l.Contains("ArtItem [")).Select(l => l.Split('[')[2].Split(']')[0] + (l.Contains("\"Completed\"") ? "*" : string.Empty)));
-
     [Fact]
     public void ColourEraseUndoFinishWatchTimelapseThenGalleryAndRestartKeepIt()
     {
@@ -73,7 +51,7 @@ public class GameplayProcessTests
             + "click Color1;tile 4 5;click Color2;tile 5 5;tile 6 5;screen;tile 6 5;frames 30;screen;tile 6 5;frames 30;screen;click Back;click Back;screen;"
             + "click ArtItem#2;tile 5 5;frames 30;tile 5 5;click Back;click Back;click My Gallery;screen", "--resources", GameplayData.Resources);
         List<string> w = Worlds(log);
-        List<string> s = Screens(log);
+        string[] s = HostProcess.Screens(log);
         Assert.Contains("Color1 [image #FF0000] \"1\"", s[0]);
         Assert.Contains("Color2 [image #0000FF] \"2\"", s[0]);
         Assert.Equal("picture Art01 open, mode Normal, 2/5 pixels correct, 2 painted, camera (8, 6) zoom 10", w[0]);
@@ -86,14 +64,14 @@ public class GameplayProcessTests
         // The timelapse has ended: input is back, a tap zooms in to the start position.
         Assert.EndsWith("5/5 pixels correct, 5 painted, camera (8, 6) zoom 10", w[5]);
         Assert.Equal("no picture open", w[6]);
-        Assert.StartsWith("Art01*,Art02,Art03", Items(s[6]));
-        Assert.Equal("Art03,Art01*", Items(s[7]));
+        Assert.StartsWith("Art01*,Art02,Art03", HostProcess.Items(s[6]));
+        Assert.Equal("Art03,Art01*", HostProcess.Items(s[7]));
 
         log = HostProcess.Run(data, "click My Gallery;screen;click ArtItem#1;screen;click Back;click All;click My Gallery;screen");
-        s = Screens(log);
-        Assert.Equal("Art03,Art01*", Items(s[0]));
+        s = HostProcess.Screens(log);
+        Assert.Equal("Art03,Art01*", HostProcess.Items(s[0]));
         Assert.Contains("World: picture Art01 open, mode Normal, 5/5 pixels correct", s[1]);
-        Assert.Equal("Art01*,Art03", Items(s[2]));
+        Assert.Equal("Art01*,Art03", HostProcess.Items(s[2]));
     }
 
     [Fact]
@@ -121,7 +99,7 @@ public class GameplayProcessTests
         Assert.Matches("^picture [0-9a-f-]{36} open, mode Sandbox, 1 painted, camera \\(32, 30\\) zoom 10$", w[0]);
         string id = w[0].Split(' ')[1];
         Assert.Equal("no picture open", w[1]);
-        Assert.Single(Screens(log)[1].Split('\n'), l => l.Contains("ArtItem ["));
+        Assert.Single(HostProcess.Screens(log)[1].Split('\n'), l => l.Contains("ArtItem ["));
 
         Texture2D drawing = new Texture2D(2, 2, TextureFormat.RGBA32, false);
         Assert.True(drawing.LoadImage(File.ReadAllBytes(Path.Combine(data, "Sandbox_" + id + ".dat"))));
@@ -134,22 +112,15 @@ public class GameplayProcessTests
     }
 }
 
-public class GameplayRulesTests : EngineTest, IDisposable
+public class GameplayRulesTests : EngineTest
 {
     private LocalArtProgess progress;
-
-    void IDisposable.Dispose()
-    {
-        Scene.Unload();
-        Dispose();
-    }
 
     private LocalArtProgess Open()
     {
         // Scenes of earlier tests that were never unloaded still listen.
         InputController.OnTileTouched = a => { };
-        Scene.Build(new HostOptions { DataPath = DataDir, ResourcesPath = GameplayData.Resources }).Activate();
-        Program.Frames(Program.StartFrames);
+        StartScene(resources: GameplayData.Resources);
         Program.Wait(1f);
         Program.Execute("click ArtItem#0");
         Assert.Contains("World: picture Art01 open", Program.ScreenText());

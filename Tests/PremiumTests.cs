@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Cryptography;
 using System.Threading;
 using JalvoVio;
 using StandIn;
@@ -12,72 +8,21 @@ using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 using Xunit;
 
-/// <summary>Remote content on 127.0.0.1: pic3 and pic2 premium, pic1 free; and Resources copies with a fixed variation.</summary>
-public sealed class PremiumContent : IDisposable
+/// <summary>Remote content: pic3 and pic2 premium, pic1 free; and Resources copies with a fixed variation.</summary>
+public sealed class PremiumContent : PictureServer
 {
-    private readonly HttpListener listener = new HttpListener();
-    public readonly string Url;
-
     public PremiumContent()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string root = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
-        listener.Prefixes.Add(root);
-        listener.Start();
-        Url = root + "index.txt";
-        new Thread(() =>
+        Index = Url + "arts\n3,pic3,1,1\n2,pic2,1,1\n1,pic1,1,0\n";
+        for (int i = 1; i <= 3; i++)
         {
-            while (listener.IsListening)
-            {
-                try
-                {
-                    HttpListenerContext c = listener.GetContext();
-                    string path = c.Request.Url.AbsolutePath;
-                    byte[] body = path == "/index.txt"
-                        ? System.Text.Encoding.UTF8.GetBytes(root + "arts\n3,pic3,1,1\n2,pic2,1,1\n1,pic1,1,0\n")
-                        : Encrypt(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Arts", "Art0" + path[path.Length - 5] + ".png")));
-                    c.Response.OutputStream.Write(body);
-                    c.Response.Close();
-                }
-                catch (Exception)
-                {
-                }
-            }
-        }) { IsBackground = true }.Start();
-    }
-
-    private static byte[] Encrypt(byte[] png)
-    {
-        using (RC2 rc2 = RC2.Create())
-        {
-            rc2.Key = SHA256.HashData(Scene.AESKey).AsSpan(0, 16).ToArray();
-            return rc2.EncryptCbc(png, MD5.HashData(Scene.AESKey).AsSpan(0, 8).ToArray());
+            Files["/arts/pic" + i + ".dat"] = Encrypt("Art0" + i + ".png", Scene.AESKey);
         }
     }
 
     /// <summary>The shipped Resources with every new install on variation `variation` and the video premium time in minutes.</summary>
-    public static string Resources(int variation, string videoMinutes)
-    {
-        string dir = HostProcess.NewDataDir();
-        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*", SearchOption.AllDirectories))
-        {
-            string to = Path.Combine(dir, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Resources"), file));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            if (file.EndsWith(".json"))
-            {
-                File.WriteAllText(to, File.ReadAllText(file).Replace("0-50;1-25;2-25;", variation + "-100;").Replace("\"videoPremiumTime\": 10,", "\"videoPremiumTime\": " + videoMinutes + ","));
-            }
-            else
-            {
-                File.Copy(file, to);
-            }
-        }
-        return dir;
-    }
-
-    public void Dispose() => listener.Close();
+    public static string Resources(int variation, string videoMinutes) =>
+        HostProcess.CopyResources(".json", "0-50;1-25;2-25;", variation + "-100;", "\"videoPremiumTime\": 10,", "\"videoPremiumTime\": " + videoMinutes + ",");
 }
 
 public class PremiumHostTests : IClassFixture<PremiumContent>
@@ -88,7 +33,7 @@ public class PremiumHostTests : IClassFixture<PremiumContent>
 
     private string[] Run(string commands, params string[] more)
     {
-        List<string> options = new List<string> { "--content", content.Url, "--resources", PremiumContent.Resources(0, "0.05") };
+        List<string> options = new List<string> { "--content", content.Url + "index.txt", "--resources", PremiumContent.Resources(0, "0.05") };
         options.AddRange(more);
         return HostProcess.Run(HostProcess.NewDataDir(), "wait 2;" + commands, options.ToArray()).Split("\n> ");
     }
@@ -144,8 +89,7 @@ public class PremiumRulesTests : EngineTest, IClassFixture<PremiumContent>
 
     private void Start(int variation, string videoMinutes, string url = "")
     {
-        Scene.Build(new HostOptions { DataPath = DataDir, ContentUrl = url, ResourcesPath = PremiumContent.Resources(variation, videoMinutes) }).Activate();
-        Program.Frames(Program.StartFrames);
+        StartScene(url, PremiumContent.Resources(variation, videoMinutes));
     }
 
     [Fact]
@@ -154,7 +98,7 @@ public class PremiumRulesTests : EngineTest, IClassFixture<PremiumContent>
         UnityPurchasing.TestPurchasesSucceed = true;
         try
         {
-            Start(2, "10", content.Url);
+            Start(2, "10", content.Url + "index.txt");
             Program.Wait(2f);
             Program.Execute("click ArtItem#0");
             Program.Execute("click BuyVip");
@@ -162,7 +106,7 @@ public class PremiumRulesTests : EngineTest, IClassFixture<PremiumContent>
             Assert.Contains("World: picture pic3 open", Program.ScreenText());
             UnityPurchasing.TestPurchasesSucceed = false;
 
-            Start(2, "10", content.Url);
+            Start(2, "10", content.Url + "index.txt");
             Program.Wait(1f);
             Program.Execute("click ArtItem#1");
             Assert.Contains("World: picture pic2 open", Program.ScreenText());

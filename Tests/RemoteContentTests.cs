@@ -2,14 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Cryptography;
-using System.Text;
-using System.Threading.Tasks;
 using StandIn;
-using UnityEngine;
 using Xunit;
 
 public class RemoteContentProcessTests
@@ -27,7 +21,7 @@ public class RemoteContentProcessTests
             string data = HostProcess.NewDataDir();
             string log = HostProcess.Run(data, "wait 3;screen;click ArtItem#2;wait 2;screen;click ArtItem#1;click Close;"
                 + "click ArtItem#0;tile 5 5;wait 1;tile 5 5;screen", "--content", server.Url + "index.txt");
-            string[] s = log.Split("> screen\n").Skip(1).Select(x => x.Substring(0, x.IndexOf("  World:"))).ToArray();
+            string[] s = HostProcess.Screens(log);
             string[] items = s[0].Split('\n').Where(l => l.Contains("ArtItem [")).ToArray();
 
             Assert.Contains("[Error] Remote art parsing failed !", log);
@@ -46,14 +40,8 @@ public class RemoteContentProcessTests
     }
 }
 
-public class RemoteContentRulesTests : EngineTest, IDisposable
+public class RemoteContentRulesTests : EngineTest
 {
-    void IDisposable.Dispose()
-    {
-        Scene.Unload();
-        Dispose();
-    }
-
     private static readonly MethodInfo Merge = typeof(ArtsInfoProvider).GetMethod("MergeLists", BindingFlags.Instance | BindingFlags.NonPublic);
 
     private static RemoteArtInfo Remote(int remoteId, string id) => RemoteArtInfo.Parse(remoteId + "," + id + ",1,0");
@@ -75,8 +63,7 @@ public class RemoteContentRulesTests : EngineTest, IDisposable
     [Fact]
     public void ContentFileIsFetchedAgainAfterTheRefreshTimeOrHalfAMinuteWhileNoneArrived()
     {
-        Scene.Build(new HostOptions { DataPath = DataDir }).Activate();
-        Program.Frames(Program.StartFrames);
+        StartScene();
         ArtsInfoProvider provider = Player.AllGameObjects.Select(go => go.GetComponent<ArtsInfoProvider>()).First(p => p != null);
         FieldInfo last = typeof(ArtsInfoProvider).GetField("lastTimeContentFileDownloaded", BindingFlags.Instance | BindingFlags.NonPublic);
         FieldInfo arrived = typeof(ArtsInfoProvider).GetField("wasContentFileDownloaded", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -97,9 +84,7 @@ public class RemoteContentRulesTests : EngineTest, IDisposable
     [Fact]
     public void APictureIdLeadingOutOfTheDataFolderIsRefusedAndNotShown()
     {
-        BuiltScene scene = Scene.Build(new HostOptions { DataPath = DataDir });
-        scene.Activate();
-        Program.Frames(Program.StartFrames);
+        BuiltScene scene = StartScene();
         string name = "escape" + Guid.NewGuid().ToString("N");
         string outside = Path.GetFullPath(Path.Combine(DataDir, "..", name + ".dat"));
         RemoteArtInfo evil = Remote(9, "x/../../" + name);
@@ -125,62 +110,4 @@ public class RemoteContentRulesTests : EngineTest, IDisposable
             File.Delete(outside);
         }
     }
-}
-
-/// <summary>Serves Index at /index.txt and Files by path on 127.0.0.1 (a free port); a path in FailOnce answers 503 the first time.</summary>
-public sealed class PictureServer : IDisposable
-{
-    private readonly HttpListener listener = new HttpListener();
-    public readonly string Url;
-    public volatile string Index;
-    public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
-    public readonly HashSet<string> FailOnce = new HashSet<string>();
-
-    public PictureServer()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
-        listener.Prefixes.Add(Url);
-        listener.Start();
-        Task.Run(Serve);
-    }
-
-    /// <summary>A picture of Resources/Arts as the content server holds it: RC2-CBC under the key, as README says.</summary>
-    public static byte[] Encrypt(string art, byte[] k)
-    {
-        using (RC2 rc2 = RC2.Create())
-        {
-            rc2.Key = SHA256.HashData(k).AsSpan(0, 16).ToArray();
-            return rc2.EncryptCbc(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Arts", art)), MD5.HashData(k).AsSpan(0, 8).ToArray());
-        }
-    }
-
-    private void Serve()
-    {
-        try
-        {
-            while (true)
-            {
-                HttpListenerContext c = listener.GetContext();
-                string path = c.Request.Url.AbsolutePath;
-                byte[] body = path == "/index.txt" ? Encoding.UTF8.GetBytes(Index) : Files.GetValueOrDefault(path);
-                lock (FailOnce)
-                {
-                    c.Response.StatusCode = FailOnce.Remove(path) ? 503 : body == null ? 404 : 200;
-                }
-                if (c.Response.StatusCode == 200)
-                {
-                    c.Response.OutputStream.Write(body, 0, body.Length);
-                }
-                c.Response.Close();
-            }
-        }
-        catch (Exception)
-        {
-        }
-    }
-
-    public void Dispose() => listener.Close();
 }

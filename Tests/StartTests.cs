@@ -1,26 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using StandIn;
-using UnityEngine;
 using Xunit;
 
 public class StartProcessTests
 {
-    /// <summary>The text printed by each `screen`, in order.</summary>
-    private static List<string> Screens(string log) =>
-        log.Split("> screen\n").Skip(1).Select(s => s.Substring(0, s.IndexOf("  World:"))).ToList();
-
     private static string Pressed(string screen) =>
         screen.Split('\n').Single(l => l.Contains("Category [CategoryPressed]")).Split('"')[1];
-
-    private static string Items(string screen) =>
-        string.Join(",", screen.Split('\n').Where(l => l.Contains("ArtItem [")).Select(l => l.Split('[')[2].Split(']')[0]));
 
     [Fact]
     public void StartTabsSwipesAndSecondPageWhileBadCommandsOnlyPrintErrors()
@@ -28,23 +16,23 @@ public class StartProcessTests
         string log = HostProcess.Run(HostProcess.NewDataDir(),
             "screen;click Sandbox;screen;drag 900 1000 100 1000;screen;drag 900 1000 100 1000;screen;drag 100 1000 900 1000;screen;drag 900 1000 100 1000;"
             + "bogus;click Nope;scroll ScrollView 0;screen");
-        List<string> s = Screens(log);
-        Assert.Equal(6, s.Count);
+        string[] s = HostProcess.Screens(log);
+        Assert.Equal(6, s.Length);
         Assert.Equal(new[] { "My Gallery", "All", "Sandbox" }, s[0].Split('\n').Where(l => l.Contains("Category [")).Select(l => l.Split('"')[1]));
         Assert.Equal("All", Pressed(s[0]));
-        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08", Items(s[0]));
+        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08", HostProcess.Items(s[0]));
         Assert.Equal("Sandbox", Pressed(s[1]));
         Assert.Contains("AddSandboxArt", s[1]);
-        Assert.Equal(string.Empty, Items(s[1]));
+        Assert.Equal(string.Empty, HostProcess.Items(s[1]));
         Assert.Equal("My Gallery", Pressed(s[2]));
         Assert.DoesNotContain("AddSandboxArt", s[2]);
         Assert.Equal("All", Pressed(s[3]));
-        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08", Items(s[3]));
+        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08", HostProcess.Items(s[3]));
         Assert.Equal("My Gallery", Pressed(s[4]));
         Assert.Contains("[Host] error: unknown command bogus", log);
         Assert.Contains("[Host] error: no button Nope", log);
         Assert.Equal("All", Pressed(s[5]));
-        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08,Art09,Art10,Art11,Art12", Items(s[5]));
+        Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08,Art09,Art10,Art11,Art12", HostProcess.Items(s[5]));
     }
 
     [Fact]
@@ -53,9 +41,9 @@ public class StartProcessTests
         string data = HostProcess.NewDataDir();
         HostProcess.Run(data, "click ArtItem#2;tile 5 5;frames 30;tile 5 5;click Back;click Back");
         string log = HostProcess.Run(data, "screen;click My Gallery;screen;click ArtItem#0;screen");
-        List<string> s = Screens(log);
+        string[] s = HostProcess.Screens(log);
         Assert.Equal("All", Pressed(s[0]));
-        Assert.Equal("Art03", Items(s[1]));
+        Assert.Equal("Art03", HostProcess.Items(s[1]));
         Assert.Contains("World: picture Art03 open, mode Normal, 1/256 pixels correct", log);
     }
 }
@@ -81,12 +69,10 @@ public class StartRulesTests : EngineTest
     [Fact]
     public void AllPagesAreRangesAndARemoteIdGapEmptiesThePageUntilTheIndexFillsIt()
     {
-        using (ContentServer server = new ContentServer())
+        using (PictureServer server = new PictureServer())
         {
             server.Index = server.Url + "arts\n5,r5,1,0\n4,r4,1,0\n2,r2,1,0\n";
-            BuiltScene scene = Scene.Build(new HostOptions { DataPath = DataDir, ContentUrl = server.Url + "index.txt" });
-            scene.Activate();
-            Program.Frames(Program.StartFrames);
+            BuiltScene scene = StartScene(server.Url + "index.txt");
             WaitForContent(scene);
             ArtsInfoProvider provider = Player.AllGameObjects.Select(go => go.GetComponent<ArtsInfoProvider>()).First(p => p != null);
             string answer = "pending";
@@ -126,47 +112,5 @@ public class StartRulesTests : EngineTest
         }
         while (scene.RemoteContent.LoadingContentInfo && DateTime.UtcNow < end);
         Assert.False(scene.RemoteContent.LoadingContentInfo);
-    }
-
-    /// <summary>Serves Index at every path ending in index.txt on 127.0.0.1; anything else is 404.</summary>
-    private sealed class ContentServer : IDisposable
-    {
-        private readonly HttpListener listener = new HttpListener();
-        public readonly string Url;
-        public volatile string Index;
-
-        public ContentServer()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            Task.Run(Serve);
-        }
-
-        private void Serve()
-        {
-            try
-            {
-                while (true)
-                {
-                    HttpListenerContext c = listener.GetContext();
-                    byte[] body = Encoding.UTF8.GetBytes(Index);
-                    c.Response.StatusCode = c.Request.Url.AbsolutePath.EndsWith("index.txt") ? 200 : 404;
-                    if (c.Response.StatusCode == 200)
-                    {
-                        c.Response.OutputStream.Write(body, 0, body.Length);
-                    }
-                    c.Response.Close();
-                }
-            }
-            catch (Exception)
-            {
-            }
-        }
-
-        public void Dispose() => listener.Close();
     }
 }

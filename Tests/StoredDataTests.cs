@@ -31,14 +31,12 @@ public class StoredDataTests : EngineTest
     public void ProgressTextureSurvivesPngSaveAndLoad()
     {
         Texture2D art = new Texture2D(3, 2, TextureFormat.RGBA32, false);
-        Color red = new Color(1f, 0f, 0f, 1f);
-        Color blue = new Color(0f, 0f, 1f, 1f);
-        art.SetPixel(0, 0, red);
-        art.SetPixel(1, 0, blue);
-        art.SetPixel(2, 0, red);
-        art.SetPixel(0, 1, blue);
+        art.SetPixel(0, 0, HostProcess.Red);
+        art.SetPixel(1, 0, HostProcess.Blue);
+        art.SetPixel(2, 0, HostProcess.Red);
+        art.SetPixel(0, 1, HostProcess.Blue);
         art.SetPixel(1, 1, Color.clear);
-        art.SetPixel(2, 1, red);
+        art.SetPixel(2, 1, HostProcess.Red);
         Sprite sprite = Sprite.Create(art, new Rect(0, 0, 3, 2), Vector2.zero, 1f);
 
         GameObject root = Player.CreateRoot("root");
