@@ -79,12 +79,14 @@ public class GameplayProcessTests
     {
         string data = HostProcess.NewDataDir();
         // The drag starts on (5,5), blue, with blue selected; tile -2 8 is outside the picture, 7 7 transparent.
-        string log = HostProcess.Run(data, "click ArtItem#0;tile 4 4;frames 30;click Color2;tile 4 4;screen;drag 300 912 900 912;frames 30;screen;tile -2 8;tile 7 7;frames 5;screen",
+        string log = HostProcess.Run(data, "click ArtItem#0;tile 4 4;frames 30;click Color2;tile 4 4;screen;drag 300 912 900 912;frames 30;screen;tile -2 8;tile 7 7;frames 5;screen;pinch 0.5;screen",
             "--resources", GameplayData.Resources);
         List<string> w = Worlds(log);
         Assert.Equal("picture Art01 open, mode Normal, 0/5 pixels correct, 1 painted, camera (8, 6) zoom 10", w[0]);
         Assert.Equal("picture Art01 open, mode Normal, 0/5 pixels correct, 1 painted, camera (2, 6) zoom 10", w[1]);
         Assert.Equal(w[1], w[2]);
+        Assert.Contains("Onboarding_Milestones label=PinchZoomUsed", log);
+        Assert.Matches(@"zoom 1[1-6]", w[3]);
         Assert.DoesNotContain("StartedColoringCorrectly", log);
         Assert.DoesNotContain("[Host] error", log);
         Assert.Equal("4 4 2", GameplayData.Painted(Path.Combine(data, "Art_Art01.dat")));
