@@ -53,10 +53,6 @@ public class IronSource
     {
     }
 
-    public void destroyBanner()
-    {
-    }
-
     public bool isRewardedVideoAvailable()
     {
         return false;
@@ -77,7 +73,6 @@ public static class IronSourceAdUnits
 {
     public const string REWARDED_VIDEO = "rewardedvideo";
     public const string INTERSTITIAL = "interstitial";
-    public const string OFFERWALL = "offerwall";
     public const string BANNER = "banner";
 }
 
@@ -134,29 +129,4 @@ public class IronSourceError
 
 public class IronSourcePlacement
 {
-    private readonly string placementName;
-    private readonly string rewardName;
-    private readonly int rewardAmount;
-
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
-    {
-        this.placementName = placementName;
-        this.rewardName = rewardName;
-        this.rewardAmount = rewardAmount;
-    }
-
-    public string getPlacementName()
-    {
-        return placementName;
-    }
-
-    public string getRewardName()
-    {
-        return rewardName;
-    }
-
-    public int getRewardAmount()
-    {
-        return rewardAmount;
-    }
 }

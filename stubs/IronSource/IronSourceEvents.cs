@@ -19,11 +19,8 @@ public class IronSourceEvents : MonoBehaviour
     public static Action onInterstitialAdOpenedEvent;
     public static Action onInterstitialAdClosedEvent;
 
-    public static Action onRewardedVideoAdOpenedEvent;
     public static Action onRewardedVideoAdClosedEvent;
     public static Action<bool> onRewardedVideoAvailabilityChangedEvent;
-    public static Action onRewardedVideoAdStartedEvent;
-    public static Action onRewardedVideoAdEndedEvent;
     public static Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
     public static Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
     public static Action<IronSourcePlacement> onRewardedVideoAdClickedEvent;

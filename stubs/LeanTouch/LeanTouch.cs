@@ -60,7 +60,7 @@ namespace Lean.Touch
             {
                 if (i == fingers.Count)
                 {
-                    fingers.Add(new LeanFinger { Index = i, DownTime = Time.time, ScreenPosition = positions[i] });
+                    fingers.Add(new LeanFinger { DownTime = Time.time, ScreenPosition = positions[i] });
                 }
                 LeanFinger finger = fingers[i];
                 finger.LastScreenPosition = finger.ScreenPosition;
@@ -72,13 +72,10 @@ namespace Lean.Touch
 
     public class LeanFinger
     {
-        public int Index;
         public float Age;
         public Vector2 ScreenPosition;
         public Vector2 LastScreenPosition;
         internal float DownTime;
         internal bool Up;
-
-        public Vector2 ScreenDelta => new Vector2(ScreenPosition.x - LastScreenPosition.x, ScreenPosition.y - LastScreenPosition.y);
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-    public enum InfoMessageType { None, Info, Warning, Error }
+    public enum InfoMessageType { Error }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class RequiredAttribute : Attribute

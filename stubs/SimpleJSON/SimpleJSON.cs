@@ -28,17 +28,9 @@ namespace SimpleJSON
             set { }
         }
 
-        public virtual JSONNode this[int index]
-        {
-            get { return new JSONNode(); }
-            set { }
-        }
+        public virtual JSONNode this[int index] => new JSONNode();
 
-        public virtual string Value
-        {
-            get { return string.Empty; }
-            set { }
-        }
+        public virtual string Value => string.Empty;
 
         public virtual int Count => 0;
 
@@ -144,7 +136,7 @@ namespace SimpleJSON
 
     public class JSONData : JSONNode
     {
-        private string value;
+        private readonly string value;
         private readonly bool literal;
 
         internal JSONData(string value, bool literal)
@@ -153,11 +145,7 @@ namespace SimpleJSON
             this.literal = literal;
         }
 
-        public override string Value
-        {
-            get { return value; }
-            set { this.value = value; }
-        }
+        public override string Value => value;
 
         internal override void Write(StringBuilder builder)
         {
@@ -191,17 +179,7 @@ namespace SimpleJSON
             set { Add(key, value); }
         }
 
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < keys.Count ? items[keys[index]] : new JSONNode(); }
-            set
-            {
-                if (index >= 0 && index < keys.Count)
-                {
-                    items[keys[index]] = value;
-                }
-            }
-        }
+        public override JSONNode this[int index] => index >= 0 && index < keys.Count ? items[keys[index]] : new JSONNode();
 
         public override int Count => keys.Count;
 
@@ -252,21 +230,7 @@ namespace SimpleJSON
     {
         private readonly List<JSONNode> list = new List<JSONNode>();
 
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < list.Count ? list[index] : new JSONNode(); }
-            set
-            {
-                if (index >= 0 && index < list.Count)
-                {
-                    list[index] = value;
-                }
-                else
-                {
-                    Add(value);
-                }
-            }
-        }
+        public override JSONNode this[int index] => index >= 0 && index < list.Count ? list[index] : new JSONNode();
 
         public override int Count => list.Count;
 

@@ -3,12 +3,6 @@ namespace SA.Common.Models
 {
     public class Error
     {
-        public Error(int code, string message)
-        {
-            Code = code;
-            Message = message;
-        }
-
         public int Code { get; }
         public string Message { get; }
 
@@ -24,14 +18,8 @@ namespace SA.Common.Models
         {
         }
 
-        public Result(Error error)
-        {
-            Error = error;
-        }
-
         public Error Error { get; }
         public bool HasError => Error != null;
         public bool IsSucceeded => !HasError;
-        public bool IsFailed => HasError;
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private Color colorValue = Color.white;
         [SerializeField] private Material materialValue;
-        [SerializeField] private bool raycastTargetValue = true;
 
         public Color color
         {
@@ -32,12 +31,6 @@ namespace UnityEngine.UI
         {
             get { return materialValue != null ? materialValue : defaultMaterial; }
             set { materialValue = value; }
-        }
-
-        public bool raycastTarget
-        {
-            get { return raycastTargetValue; }
-            set { raycastTargetValue = value; }
         }
 
         public RectTransform rectTransform => (RectTransform)transform;

@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public static void LogError(object message) => Write("[Error] ", message);
 
-        public static void LogException(Exception exception) => Write("[Error] ", exception);
-
         private static void Write(string level, object message)
         {
             Console.WriteLine(level + (message == null ? "Null" : message.ToString()));

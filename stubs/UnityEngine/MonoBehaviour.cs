@@ -20,8 +20,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopAllCoroutines() => Scheduler.StopAll(this);
-
         public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time);
 
         internal void Activated()

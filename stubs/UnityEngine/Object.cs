@@ -28,8 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => id;
-
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);

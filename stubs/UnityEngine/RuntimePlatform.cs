@@ -3,15 +3,9 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor,
-        OSXPlayer,
-        WindowsPlayer,
-        WindowsEditor,
         IPhonePlayer,
         Android,
         LinuxPlayer,
-        LinuxEditor,
-        WebGLPlayer,
         tvOS
     }
 }

@@ -3,8 +3,7 @@ namespace UnityEngine
 {
     public enum SpriteMeshType
     {
-        FullRect,
-        Tight
+        FullRect
     }
 
     public class Sprite : Object

@@ -14,8 +14,7 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -24,7 +23,6 @@ namespace UnityEngine.Networking
         private readonly CancellationTokenSource cancel = new CancellationTokenSource();
         private readonly DownloadHandler handler;
         private long code;
-        private string errorText;
         private Result state;
 
         private UnityWebRequest()
@@ -41,11 +39,6 @@ namespace UnityEngine.Networking
             get { lock (gate) { return code; } }
         }
 
-        public string error
-        {
-            get { lock (gate) { return errorText; } }
-        }
-
         public Result result
         {
             get { lock (gate) { return state; } }
@@ -58,7 +51,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation(this);
+            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
             string target = url;
             Task.Run(() => Fetch(target, op));
             return op;
@@ -73,7 +66,6 @@ namespace UnityEngine.Networking
         {
             long status = 0;
             byte[] body = null;
-            string message = null;
             Result outcome;
             try
             {
@@ -82,21 +74,15 @@ namespace UnityEngine.Networking
                     status = (long)response.StatusCode;
                     body = await response.Content.ReadAsByteArrayAsync(cancel.Token);
                     outcome = status >= 400 ? Result.ProtocolError : Result.Success;
-                    if (outcome == Result.ProtocolError)
-                    {
-                        message = "HTTP/1.1 " + status + " " + response.ReasonPhrase;
-                    }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 outcome = Result.ConnectionError;
-                message = cancel.IsCancellationRequested ? "Request aborted" : e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
             lock (gate)
             {
                 code = status;
-                errorText = message;
                 handler.Set(body);
                 state = outcome;
                 op.isDone = true;
@@ -129,11 +115,8 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        internal UnityWebRequestAsyncOperation()
         {
-            webRequest = request;
         }
-
-        public UnityWebRequest webRequest { get; }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { NonConsumable, Subscription }
 
     public enum PurchaseFailureReason
     {
@@ -12,11 +12,11 @@ namespace UnityEngine.Purchasing
         UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
     }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { NoProductsAvailable }
 
-    public enum AppleStorePromotionVisibility { Default, Hide, Show }
+    public enum AppleStorePromotionVisibility { Hide, Show }
 
     public interface IStoreListener
     {
