@@ -99,7 +99,19 @@ namespace StandIn
             Engine.ProcessDestroy();
         }
 
-        public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
+        public static void Pause(bool paused)
+        {
+            if (paused)
+            {
+                Broadcast("OnApplicationFocus", false);
+                Broadcast("OnApplicationPause", true);
+            }
+            else
+            {
+                Broadcast("OnApplicationPause", false);
+                Broadcast("OnApplicationFocus", true);
+            }
+        }
 
         public static void Quit() => Broadcast("OnApplicationQuit");
 
