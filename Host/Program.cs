@@ -121,7 +121,7 @@ public static class Program
                     break;
                 case "drag":
                     Need(a, 4);
-                    Drag(new Vector2(Float(a[1]), Float(a[2])), new Vector2(Float(a[3]), Float(a[4])));
+                    Drag(new Vector2(Float(a[1]), Float(a[2])), new Vector2(Float(a[3]), Float(a[4])), a.Length > 5 ? Float(a[5]) : 0f);
                     break;
                 case "pinch":
                     Need(a, 1);
@@ -135,6 +135,10 @@ public static class Program
                     Need(a, 2);
                     Scroll(a[1], Float(a[2]));
                     break;
+                case "dialog":
+                    Need(a, 1);
+                    Dialog(a[1]);
+                    break;
                 case "pause":
                     Player.Pause(true);
                     break;
@@ -147,7 +151,7 @@ public static class Program
                 case "quit":
                     return false;
                 default:
-                    throw new ArgumentException("unknown command " + command + " (frames, wait, tap, tile, drag, pinch, click, scroll, pause, resume, screen, quit)");
+                    throw new ArgumentException("unknown command " + command + " (frames, wait, tap, tile, drag, pinch, click, scroll, dialog, pause, resume, screen, quit)");
             }
         }
         catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
@@ -209,20 +213,28 @@ public static class Program
         Frame();
     }
 
+    /// <summary>Presses, releases, and runs the frame after the release, where the game ends the gesture.</summary>
     private static void Tap(Vector2 at)
     {
         Press(at, true);
         Press(at, false);
+        Frame();
     }
 
-    private static void Drag(Vector2 from, Vector2 to)
+    /// <summary>Presses and holds still for the hold time, moves in 10 frames, releases, and runs the frame after the release.</summary>
+    private static void Drag(Vector2 from, Vector2 to, float hold)
     {
         Press(from, true);
+        for (int i = (int)Math.Ceiling(hold / FrameTime - 1e-3); i > 0; i--)
+        {
+            Press(from, true);
+        }
         for (int i = 1; i <= 10; i++)
         {
             Press(from + (to - from) * (i / 10f), true);
         }
         Press(to, false);
+        Frame();
     }
 
     private static void Pinch(float factor)
@@ -281,8 +293,79 @@ public static class Program
         {
             throw new ArgumentException("button " + spec + " is not interactable");
         }
+        GameObject cover = Cover(button.gameObject);
+        if (cover != null)
+        {
+            throw new ArgumentException("button " + spec + " is covered by " + Name(cover));
+        }
         button.onClick.Invoke();
         Frame();
+    }
+
+    /// <summary>The topmost active raycast target drawn above the object (later in hierarchy order, not its child) whose area holds the object's area; null if none.</summary>
+    private static GameObject Cover(GameObject target)
+    {
+        Rect? own = null;
+        for (Transform t = target.transform; t != null && own == null; t = t.parent)
+        {
+            own = Area(t.gameObject);
+        }
+        Rect inner = own ?? Scene.FullScreen;
+        List<GameObject> objects = ActiveObjects();
+        GameObject cover = null;
+        for (int i = objects.IndexOf(target) + 1; i < objects.Count; i++)
+        {
+            GameObject go = objects[i];
+            Graphic graphic = go.GetComponent<Graphic>();
+            Rect? area = Area(go);
+            if (graphic != null && graphic.enabled && graphic.raycastTarget && area is Rect r && !Inside(go.transform, target.transform)
+                && r.x <= inner.x && r.y <= inner.y && r.x + r.width >= inner.x + inner.width && r.y + r.height >= inner.y + inner.height)
+            {
+                cover = go;
+            }
+        }
+        return cover;
+    }
+
+    private static bool Inside(Transform t, Transform parent)
+    {
+        while (t != null && t != parent)
+        {
+            t = t.parent;
+        }
+        return t != null;
+    }
+
+    /// <summary>The screen area of a UI object: as the scene records it, the whole screen for one spawned at the root, else unknown.</summary>
+    private static Rect? Area(GameObject go)
+    {
+        foreach ((GameObject g, Rect area) in Scene.Current?.GuiAreas ?? new List<(GameObject, Rect)>())
+        {
+            if (g == go)
+            {
+                return area;
+            }
+        }
+        return go.transform.parent == null && go.transform is RectTransform ? Scene.FullScreen : null;
+    }
+
+    private static void Dialog(string answer)
+    {
+        if (!Enum.TryParse(answer, false, out AndroidDialogResult result) || !Enum.IsDefined(typeof(AndroidDialogResult), result))
+        {
+            throw new ArgumentException("unknown answer " + answer + " (one of: " + string.Join(", ", Enum.GetNames(typeof(AndroidDialogResult))) + ")");
+        }
+        foreach (GameObject go in ActiveObjects())
+        {
+            AndroidRateUsPopUp popUp = go.GetComponent<AndroidRateUsPopUp>();
+            if (popUp != null)
+            {
+                popUp.Answer(result);
+                Frame();
+                return;
+            }
+        }
+        throw new ArgumentException("no dialog open");
     }
 
     private static void Scroll(string name, float y)

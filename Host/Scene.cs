@@ -49,7 +49,7 @@ public sealed class BuiltScene
 /// </summary>
 public static partial class Scene
 {
-    private static readonly Rect FullScreen = new Rect(0f, 0f, 1f, 1f);
+    internal static readonly Rect FullScreen = new Rect(0f, 0f, 1f, 1f);
 
     /// <summary>AESKeyProvider.AESKey: scene data, the key the remote content is encrypted with.</summary>
     public static byte[] AESKey => new byte[] { 0x3A, 0x91, 0x5C, 0x07, 0xE2, 0x4F, 0xB8, 0x16, 0x6D, 0xC3, 0x29, 0x8E, 0x50, 0xF4, 0x1B, 0xA7 };

@@ -61,18 +61,23 @@ public static partial class Scene
         Btn("Back", hud.transform, hud, "OnButtonBack", "<");
         Btn("Undo", hud.transform, w.Undo, "OnUndoClick", "Undo");
         Transform share = Panel("ShareButtons", hud.transform);
+        Rect shareArea = new Rect(0.5f, 0.9f, 0.5f, 0.1f);
+        s.GuiAreas.Add((share.gameObject, shareArea));
         Btn("ShareNative", share, m.Director, "ShareNative", "Share");
         Btn("ShareFacebook", share, m.Director, "ShareToFacebook", "Facebook");
         Btn("ShareInstagram", share, m.Director, "ShareToInstagram", "Instagram");
         GameObject shareBlocker = Blocker("ShareInputBlocker", share, false).gameObject;
+        s.GuiAreas.Add((shareBlocker, shareArea));
 
         UIPalette palette = Add<UIPalette>("Palette", gameplay);
-        s.GuiAreas.Add((palette.gameObject, new Rect(0f, 0f, 1f, 0.15f)));
+        Rect paletteArea = new Rect(0f, 0f, 1f, 0.15f);
+        s.GuiAreas.Add((palette.gameObject, paletteArea));
         Set(palette, "colorButtonPrefab", p.ColorButton);
         Set(palette, "container", Panel("Colors", palette.transform));
         Set(palette, "selectionMarker", Panel("SelectionMarker", palette.transform));
         Set(palette, "artPreviewTransitionController", w.Transition);
         GameObject paletteBlocker = Blocker("PaletteInputBlocker", palette.transform, false).gameObject;
+        s.GuiAreas.Add((paletteBlocker, paletteArea));
 
         UIGameplayPremiumInfo info = Add<UIGameplayPremiumInfo>("PremiumInfo", gameplay);
         Set(s.UIGameplay, "premiumInfo", info);

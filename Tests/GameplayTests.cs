@@ -75,6 +75,17 @@ public class GameplayProcessTests
     }
 
     [Fact]
+    public void HoldingThenDraggingPaintsTheStrokeAndUndoRightAfterTakesItBack()
+    {
+        // At zoom 10 a tile is 96 pixels: (204, 816) is tile (4,4), (300, 816) tile (5,4), both red.
+        string log = HostProcess.Run(HostProcess.NewDataDir(), "click ArtItem#0;tile 4 4;frames 30;drag 204 816 300 816 0.5;screen;click Undo;screen",
+            "--resources", GameplayData.Resources);
+        List<string> w = Worlds(log);
+        Assert.Equal("picture Art01 open, mode Normal, 2/5 pixels correct, 2 painted, camera (8, 6) zoom 10", w[0]);
+        Assert.Equal("picture Art01 open, mode Normal, 0/5 pixels correct, 0 painted, camera (8, 6) zoom 10", w[1]);
+    }
+
+    [Fact]
     public void WrongColourIsPaintedNotCountedAndDragsOrTapsOutsideChangeNothing()
     {
         string data = HostProcess.NewDataDir();

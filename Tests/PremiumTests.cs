@@ -41,13 +41,14 @@ public class PremiumHostTests : IClassFixture<PremiumContent>
     [Fact]
     public void PremiumPictureAsksForPremiumAndAnUnpaidPurchaseLeavesItLocked()
     {
-        string[] log = Run("click ArtItem#0;screen;click Subscribe;screen;click ResultClose;click Close;click ArtItem#0;screen");
+        string[] log = Run("click ArtItem#0;screen;click ArtItem#2;click Subscribe;screen;click ResultClose;click Close;click ArtItem#0;screen");
         Assert.Contains("PremiumMenuPopup", log[3]);
         Assert.Contains("World: no picture open", log[3]);
-        Assert.Contains("PurchaseFailureReason: PaymentDeclined", log[4]);
-        Assert.Contains("Failure \"Purchase failed\"", log[5]);
-        Assert.Contains("PremiumMenuPopup", log[9]);
-        Assert.Contains("World: no picture open", log[9]);
+        Assert.Equal("click ArtItem#2\n[Host] error: button ArtItem#2 is covered by PremiumMenuPopup", log[4]);
+        Assert.Contains("PurchaseFailureReason: PaymentDeclined", log[5]);
+        Assert.Contains("Failure \"Purchase failed\"", log[6]);
+        Assert.Contains("PremiumMenuPopup", log[10]);
+        Assert.Contains("World: no picture open", log[10]);
     }
 
     [Fact]
@@ -69,7 +70,7 @@ public class PremiumHostTests : IClassFixture<PremiumContent>
         string[] log = null;
         for (int run = 0; run < 4 && (log == null || !log[7].Contains("World: picture pic3 open")); run++)
         {
-            log = Run("click ArtItem#0;click WatchVideo;click WatchVideo;click WatchVideo;click WatchVideo;screen;wait 4;screen;click Close;screen;tap 540 900;screen");
+            log = Run("click ArtItem#0;click WatchVideo;click WatchVideo;click WatchVideo;click WatchVideo;screen;wait 4;screen;click Close;screen;click ShareNative;click Color1;tap 540 900;screen");
         }
         Assert.Matches("Timer \"00:0[23]\"", log[7]);
         Assert.Contains("[Analytics] Premium_InGameplay label=VideoExpired", log[8]);
@@ -77,7 +78,9 @@ public class PremiumHostTests : IClassFixture<PremiumContent>
         Assert.Contains("GameplayPremiumPopup", log[9]);
         Assert.Contains("ScreenBlocker [image]", log[11]);
         Assert.DoesNotContain("GameplayPremiumPopup", log[11]);
-        Assert.Contains("GameplayPremiumPopup", log[13]);
+        Assert.Contains("[Host] error: button ShareNative is covered by ShareInputBlocker", log[12]);
+        Assert.Contains("[Host] error: button Color1 is covered by PaletteInputBlocker", log[13]);
+        Assert.Contains("GameplayPremiumPopup", log[15]);
     }
 }
 

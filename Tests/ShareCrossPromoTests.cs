@@ -21,11 +21,13 @@ public class ShareCrossPromoProcessTests
     public void SharingAFinishedPictureWritesItsPngsAndReportsAndOnlyAndroidAsksForARating(string platform, string[] pngs, string[] lines)
     {
         string data = HostProcess.NewDataDir();
-        string log = HostProcess.Run(data, FinishPicture + ";screen;click ShareNative;click ShareFacebook;click ShareInstagram",
+        string log = HostProcess.Run(data, FinishPicture + ";screen;click ShareNative;click ShareFacebook;click ShareInstagram;frames 60;dialog RATED",
             "--platform", platform, "--resources", TinyPictureResources());
 
         Assert.Contains("4/4 pixels correct", log);
-        Assert.Equal(platform == "Android", log.Contains("[Dialog] Rate My Pixels: "));
+        Assert.Equal(platform == "Android", log.Contains("[Dialog] Rate My Pixels: ") && log.Contains("(answers: RATED, REMIND, DECLINED, CLOSED)"));
+        Assert.Equal(platform == "Android", log.Contains("> dialog RATED\n[OpenURL] market://details?id=com.example.colorapp"));
+        Assert.Equal(platform == "Android", File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")).Contains("\"RATE_PREFS_KEY\": 1"));
         Assert.All(lines, line => Assert.Contains(line, log));
         Assert.Equal(pngs.OrderBy(p => p), Directory.GetFiles(data, "share_*.png").Select(f => Path.GetFileNameWithoutExtension(f).Substring(6)).OrderBy(p => p));
         Texture2D shared = new Texture2D(1, 1);
@@ -91,11 +93,13 @@ public class ShareCrossPromoRulesTests : EngineTest
         Assert.Single(dialogs());
         Player.Frame(1f / 30f);
         Player.Frame(1f / 30f);
+        dialogs().Single().Answer(AndroidDialogResult.CLOSED);
+        Player.Frame(1f / 30f);
         Assert.Empty(dialogs());
         Assert.Equal(0, PlayerPrefs.GetInt("RATE_PREFS_KEY", -1));
 
         Timelapse.OnTimelapseEnded(false);
-        dialogs().Single().ActionComplete(answer);
+        dialogs().Single().Answer(answer);
         Assert.Equal(status, PlayerPrefs.GetInt("RATE_PREFS_KEY", -1));
         Player.Frame(1f / 30f);
         Timelapse.OnTimelapseEnded(false);

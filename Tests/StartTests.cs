@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using StandIn;
@@ -33,6 +34,19 @@ public class StartProcessTests
         Assert.Contains("[Host] error: no button Nope", log);
         Assert.Equal("All", Pressed(s[5]));
         Assert.Equal("Art01,Art02,Art03,Art04,Art05,Art06,Art07,Art08,Art09,Art10,Art11,Art12", HostProcess.Items(s[5]));
+    }
+
+    [Fact]
+    public void EachScrollToTheBottomLoadsTheNextPage()
+    {
+        string resources = HostProcess.CopyResources("ArtDB.json", "\"DBs/Arts/Art12\"", "\"DBs/Arts/Art12\", \"DBs/Arts/Art13\", \"DBs/Arts/Art14\", \"DBs/Arts/Art15\", \"DBs/Arts/Art16\", \"DBs/Arts/Art17\", \"DBs/Arts/Art18\", \"DBs/Arts/Art19\"");
+        for (int i = 13; i <= 19; i++)
+        {
+            File.Copy(Path.Combine(resources, "Arts", "Art01.png"), Path.Combine(resources, "Arts", "Art" + i + ".png"));
+            File.WriteAllText(Path.Combine(resources, "DBs", "Arts", "Art" + i + ".json"), "{ \"id\": \"Art" + i + "\", \"sprite\": \"Arts/Art" + i + "\", \"categories\": [\"Other\"] }");
+        }
+        string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataDir(), "screen;scroll ScrollView 0;screen;scroll ScrollView 0;screen", "--resources", resources));
+        Assert.Equal(new[] { 8, 16, 19 }, s.Select(screen => HostProcess.Items(screen).Split(',').Length));
     }
 
     [Fact]

@@ -53,28 +53,29 @@ public static class NativeReviewRequest
     }
 }
 
-/// <summary>Prints the dialog when created; on a later frame it answers CLOSED through ActionComplete and removes itself.</summary>
+/// <summary>Prints the dialog and its answers when created; stays open until answered, then reports the answer through ActionComplete and removes itself (RATED opens the market address).</summary>
 public class AndroidRateUsPopUp : MonoBehaviour
 {
     public Action<AndroidDialogResult> ActionComplete;
 
-    private int createdFrame;
+    private string url;
 
     public static AndroidRateUsPopUp Create(string title, string message, string url)
     {
-        Console.WriteLine("[Dialog] " + title + ": " + message);
+        Console.WriteLine("[Dialog] " + title + ": " + message + " (answers: RATED, REMIND, DECLINED, CLOSED)");
         AndroidRateUsPopUp popUp = new GameObject("AndroidRateUsPopUp").AddComponent<AndroidRateUsPopUp>();
-        popUp.createdFrame = Time.frameCount;
+        popUp.url = url;
         return popUp;
     }
 
-    private void Update()
+    public void Answer(AndroidDialogResult result)
     {
-        if (Time.frameCount > createdFrame)
+        if (result == AndroidDialogResult.RATED)
         {
-            ActionComplete?.Invoke(AndroidDialogResult.CLOSED);
-            ActionComplete = null;
-            Destroy(gameObject);
+            Application.OpenURL(url);
         }
+        ActionComplete?.Invoke(result);
+        ActionComplete = null;
+        Destroy(gameObject);
     }
 }

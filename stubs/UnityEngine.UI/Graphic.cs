@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Graphic (Unity UI): colour and material only; nothing is drawn.
+// Stand-in for UnityEngine.UI.Graphic (Unity UI): colour, material and whether it catches the pointer; nothing is drawn.
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
@@ -8,11 +8,18 @@ namespace UnityEngine.UI
 
         [SerializeField] private Color colorValue = Color.white;
         [SerializeField] private Material materialValue;
+        [SerializeField] private bool raycastTargetValue = true;
 
         public Color color
         {
             get { return colorValue; }
             set { colorValue = value; }
+        }
+
+        public bool raycastTarget
+        {
+            get { return raycastTargetValue; }
+            set { raycastTargetValue = value; }
         }
 
         public virtual Material defaultMaterial
