@@ -3,6 +3,7 @@ using FenleZa;
 using JalvoVio;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 
 public static partial class Scene
 {
@@ -74,6 +75,12 @@ public static partial class Scene
         Set(ads, "ironSource_Android", "pixels-android-app-key");
         Set(ads, "ironSource_Ios", "pixels-ios-app-key");
         Set(ads, "inputBlockerPrefab", p.AdInputBlocker);
+
+        UnityPurchasing.Prices.Clear();
+        foreach (InAppInfo info in DBs.InAppDB.InAppInfos)
+        {
+            UnityPurchasing.Prices.TryAdd(info.ProductID, info.Price);
+        }
 
         GameObject iap = Node("InAppManager", mt);
         m.InAppUI = iap.AddComponent<InAppManagerUI>();

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
 using JalvoVio;
 using StandIn;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 using Xunit;
 
 /// <summary>Remote content: pic3 and pic2 premium, pic1 free; and Resources copies with a fixed variation.</summary>
@@ -43,6 +41,7 @@ public class PremiumHostTests : IClassFixture<PremiumContent>
     {
         string[] log = Run("click ArtItem#0;screen;click ArtItem#2;click Subscribe;screen;click ResultClose;click Close;click ArtItem#0;screen");
         Assert.Contains("PremiumMenuPopup", log[3]);
+        Assert.Contains("\"5 USD\" (button)\n    FinePrint \"Free Trial offers 5 USD weekly", log[3]);
         Assert.Contains("World: no picture open", log[3]);
         Assert.Equal("click ArtItem#2\n[Host] error: button ArtItem#2 is covered by PremiumMenuPopup", log[4]);
         Assert.Contains("PurchaseFailureReason: PaymentDeclined", log[5]);
@@ -61,6 +60,16 @@ public class PremiumHostTests : IClassFixture<PremiumContent>
         Assert.Contains("WatchVideo [image] \"UNLIMITED access / to ALL pictures / for 0.05 minutes!\" (button, not interactable)", log[4]);
         Assert.Contains("World: no picture open", log[4]);
         Assert.Contains("World: picture pic1 open", log[7]);
+    }
+
+    [Fact]
+    public void OnAndroidAFailedBannerIsHeardAndRequestedAgainAfter70Seconds()
+    {
+        string resources = HostProcess.CopyResources("ExperimentConfigDB.json", "\"bottomBanner\": false", "\"bottomBanner\": true");
+        string[] log = HostProcess.Run(HostProcess.NewDataDir(), "frames 2070;frames 60", "--platform", "Android", "--resources", resources).Split("\n> ");
+        Assert.Contains("[Log] BANNER: BannerAdLoadFailedEvent No fill", log[0]);
+        Assert.DoesNotContain("BANNER:", log[1]);
+        Assert.Contains("[Log] BANNER: BannerAdLoadFailedEvent No fill", log[2]);
     }
 
     [Fact]
@@ -218,28 +227,17 @@ public class PremiumRulesTests : EngineTest, IClassFixture<PremiumContent>
         public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) { }
     }
 
-    private sealed class Receipt : IPurchaseReceipt
-    {
-        public string productID { get; set; }
-        public DateTime purchaseDate { get; set; }
-        public string transactionID => "t";
-    }
-
     [Fact]
-    public void SubscriptionIsJudgedFromReceiptsAndAPassedExpiryIsRefreshedOnlyEveryRefreshSeconds()
+    public void SubscriptionIsActiveWhileTheStoreHoldsItsReceipt()
     {
         const string weekly = "com.standin.colorbynumber.weekly";
-        Dictionary<string, TimeSpan> periods = (Dictionary<string, TimeSpan>)typeof(SubscriptionTracker_UnityIAP)
-            .GetField("Periods", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        periods[weekly] = TimeSpan.FromDays(7);
         try
         {
             ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
             builder.AddProduct("com.standin.colorbynumber.vip", ProductType.NonConsumable).AddProduct(weekly, ProductType.Subscription);
             Listener listener = new Listener();
             UnityPurchasing.Initialize(listener, builder);
-            int hardRefreshes = 0;
-            SubscriptionTracker_UnityIAP tracker = new SubscriptionTracker_UnityIAP(60, () => hardRefreshes++);
+            SubscriptionTracker_UnityIAP tracker = new SubscriptionTracker_UnityIAP(60, null);
             tracker.Init(builder, listener.Controller);
             tracker.RefreshSubscriptions();
             Assert.False(tracker.IsSubscriptionActive(InAppProduct.SubscriptionWeekly));
@@ -249,25 +247,10 @@ public class PremiumRulesTests : EngineTest, IClassFixture<PremiumContent>
             listener.Controller.InitiatePurchase(weekly);
             Assert.False(tracker.IsSubscriptionActive(InAppProduct.VipAccess));
             Assert.True(tracker.IsSubscriptionActive(InAppProduct.SubscriptionWeekly));
-
-            tracker.RefreshSubscriptionAfterPurchase(new Receipt { productID = weekly, purchaseDate = DateTime.UtcNow.AddDays(-8) });
-            Assert.False(tracker.IsSubscriptionActive(InAppProduct.SubscriptionWeekly));
-            Assert.Equal(1, hardRefreshes);
-            Player.Frame(59f);
-            tracker.RefreshSubscriptionsIfRequiredTimePassed();
-            Assert.Equal(1, hardRefreshes);
-            Player.Frame(2f);
-            tracker.RefreshSubscriptionsIfRequiredTimePassed();
-            tracker.RefreshSubscriptionsIfRequiredTimePassed();
-            Assert.Equal(2, hardRefreshes);
-
-            tracker.RefreshSubscriptionAfterPurchase(new Receipt { productID = weekly, purchaseDate = DateTime.UtcNow.AddDays(-1) });
-            Assert.True(tracker.IsSubscriptionActive(InAppProduct.SubscriptionWeekly));
         }
         finally
         {
             UnityPurchasing.TestPurchasesSucceed = false;
-            periods.Remove(weekly);
         }
     }
 }

@@ -46,6 +46,16 @@ public class RemoteContentRulesTests : EngineTest
 
     private static RemoteArtInfo Remote(int remoteId, string id) => RemoteArtInfo.Parse(remoteId + "," + id + ",1,0");
 
+    [Theory]
+    [InlineData("0", 0, 0)]
+    [InlineData("0.5", 4, 8)]
+    [InlineData("1", 12, 12)]
+    public void TheFreeContentRatioShowsAboutThatShareOfFreePictures(string ratio, int least, int most)
+    {
+        StartScene(resources: HostProcess.CopyResources("ExperimentConfigDB.json", "\"freeContentRatio\": 1", "\"freeContentRatio\": " + ratio));
+        Assert.InRange(DBs.ArtDB.AllAvailableArts.Count, least, most);
+    }
+
     [Fact]
     public void MergeKeepsRemoteIdsDescendingAheadOfLocalsAndSkipsKnownIds()
     {

@@ -3,8 +3,8 @@ using UnityEngine;
 public static class Helpers
 {
     /// <summary>
-    /// The same answer for an id on every run: a stable hash (FNV-1a, 32 bit) of the id scaled to [0,1) is
-    /// compared with the ratio, so ratio 1 shows all and 0 none.
+    /// The same answer for an id on every run: a stable hash (FNV-1a, 32 bit) of the id, mixed so that similar
+    /// ids spread over [0,1), is compared with the ratio, so about that share shows; ratio 1 shows all and 0 none.
     /// </summary>
     public static bool IsPictureVisible(string id, float freeContentRatio)
     {
@@ -13,6 +13,9 @@ public static class Helpers
         {
             hash = unchecked((hash ^ c) * 16777619);
         }
+        hash = unchecked((hash ^ (hash >> 16)) * 0x7feb352d);
+        hash = unchecked((hash ^ (hash >> 15)) * 0x846ca68b);
+        hash ^= hash >> 16;
         return hash / 4294967296.0 < freeContentRatio;
     }
 

@@ -6,26 +6,19 @@ using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 
 /// <summary>
-/// Judges each subscription product of the store: active while the store holds a receipt for it and its
-/// expiry, when one is known, has not passed. An expiry is known only from a receipt's purchase date plus a
-/// period in Periods; InAppDB holds no period, so none is known and a receipt alone counts.
+/// Judges each subscription product of the store: active while the store holds a receipt for it.
 /// </summary>
 public class SubscriptionTracker_UnityIAP : ISubscriptionTracker_UnityIAP
 {
-    private static readonly Dictionary<string, TimeSpan> Periods = new Dictionary<string, TimeSpan>();
-
     private readonly int refreshSeconds;
-    private readonly Action hardRefresh;
     private readonly Dictionary<string, bool> active = new Dictionary<string, bool>();
     private readonly Dictionary<string, string> judgedReceipts = new Dictionary<string, string>();
-    private readonly Dictionary<string, DateTime> expiries = new Dictionary<string, DateTime>();
     private IStoreController storeController;
     private float lastRefreshTime;
 
     public SubscriptionTracker_UnityIAP(int refreshSeconds, Action hardRefresh)
     {
         this.refreshSeconds = refreshSeconds;
-        this.hardRefresh = hardRefresh;
     }
 
     public void Init(ConfigurationBuilder configBuilder, IStoreController storeController)
@@ -83,11 +76,6 @@ public class SubscriptionTracker_UnityIAP : ISubscriptionTracker_UnityIAP
         {
             return;
         }
-        TimeSpan period;
-        if (Periods.TryGetValue(product.definition.id, out period))
-        {
-            expiries[product.definition.id] = productReceipt.purchaseDate.ToUniversalTime() + period;
-        }
         Refresh(product.definition.id);
     }
 
@@ -100,14 +88,7 @@ public class SubscriptionTracker_UnityIAP : ISubscriptionTracker_UnityIAP
     private void Refresh(string id)
     {
         string receipt = ReceiptOf(id);
-        DateTime expiry;
-        bool expired = expiries.TryGetValue(id, out expiry) && DateTime.UtcNow >= expiry;
         judgedReceipts[id] = receipt;
-        active[id] = receipt != null && !expired;
-        if (receipt != null && expired)
-        {
-            // The receipt may have been renewed since; only the store can tell.
-            hardRefresh?.Invoke();
-        }
+        active[id] = receipt != null;
     }
 }

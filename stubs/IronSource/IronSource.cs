@@ -1,4 +1,4 @@
-// Stand-in for the IronSource SDK agent (IronSource mediation): no ad ever fills.
+// Stand-in for the IronSource SDK agent (IronSource mediation): no ad ever fills; load results come on a later frame.
 using System;
 
 public class IronSource
@@ -10,8 +10,11 @@ public class IronSource
         Console.WriteLine("[IronSource] init " + string.Join(",", adUnits));
         if (Array.IndexOf(adUnits, IronSourceAdUnits.REWARDED_VIDEO) >= 0)
         {
-            Console.WriteLine("[IronSource] rewarded video load failed: No fill");
-            IronSourceEvents.onRewardedVideoAvailabilityChangedEvent?.Invoke(false);
+            IronSourceEvents.Later(() =>
+            {
+                Console.WriteLine("[IronSource] rewarded video load failed: No fill");
+                IronSourceEvents.onRewardedVideoAvailabilityChangedEvent?.Invoke(false);
+            });
         }
     }
 
@@ -28,10 +31,10 @@ public class IronSource
         return false;
     }
 
-    /// <summary>Raises onInterstitialAdLoadFailedEvent (509, no fill) at once.</summary>
+    /// <summary>Raises onInterstitialAdLoadFailedEvent (509, no fill) on the next frame.</summary>
     public void loadInterstitial()
     {
-        IronSourceEvents.Raise("interstitial load", IronSourceEvents.onInterstitialAdLoadFailedEvent, new IronSourceError(509, "No fill"));
+        IronSourceEvents.Later(() => IronSourceEvents.Raise("interstitial load", IronSourceEvents.onInterstitialAdLoadFailedEvent, new IronSourceError(509, "No fill")));
     }
 
     public void showInterstitial()
@@ -39,10 +42,10 @@ public class IronSource
         IronSourceEvents.Raise("interstitial show", IronSourceEvents.onInterstitialAdShowFailedEvent, new IronSourceError(509, "No ads to show"));
     }
 
-    /// <summary>Raises onBannerAdLoadFailedEvent (606, no fill) at once.</summary>
+    /// <summary>Raises onBannerAdLoadFailedEvent (606, no fill) on the next frame.</summary>
     public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position)
     {
-        IronSourceEvents.Raise("banner load", IronSourceEvents.onBannerAdLoadFailedEvent, new IronSourceError(606, "No fill"));
+        IronSourceEvents.Later(() => IronSourceEvents.Raise("banner load", IronSourceEvents.onBannerAdLoadFailedEvent, new IronSourceError(606, "No fill")));
     }
 
     public void displayBanner()

@@ -1,5 +1,6 @@
 // Stand-in for IronSourceEvents (IronSource mediation): the SDK's static ad events.
 using System;
+using System.Collections;
 using UnityEngine;
 
 public class IronSourceEvents : MonoBehaviour
@@ -24,6 +25,28 @@ public class IronSourceEvents : MonoBehaviour
     public static Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
     public static Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
     public static Action<IronSourcePlacement> onRewardedVideoAdClickedEvent;
+
+    private static IronSourceEvents receiver;
+
+    private void Awake()
+    {
+        receiver = this;
+    }
+
+    /// <summary>Runs raise on the next frame, as the SDK reports a load result from its own thread; without a live IronSourceEvents nothing hears it.</summary>
+    internal static void Later(Action raise)
+    {
+        if (receiver != null)
+        {
+            receiver.StartCoroutine(NextFrame(raise));
+        }
+    }
+
+    private static IEnumerator NextFrame(Action raise)
+    {
+        yield return null;
+        raise();
+    }
 
     internal static void Raise(string what, Action<IronSourceError> handlers, IronSourceError error)
     {

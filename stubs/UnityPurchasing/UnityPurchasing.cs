@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Purchasing.UnityPurchasing (Unity IAP): a store that answers unpaid.
+// Stand-in for UnityEngine.Purchasing.UnityPurchasing (Unity IAP): a store that answers unpaid, at the prices of its console.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,8 +11,8 @@ namespace UnityEngine.Purchasing
         /// <summary>Tests only: purchases succeed (receipt set, ProcessPurchase called) instead of PaymentDeclined.</summary>
         public static bool TestPurchasesSucceed;
 
-        /// <summary>Tests only: metadata.localizedPrice by product id (0 when absent).</summary>
-        public static readonly Dictionary<string, decimal> TestPrices = new Dictionary<string, decimal>();
+        /// <summary>The store console's prices by product id, for metadata.localizedPrice (0 when absent).</summary>
+        public static readonly Dictionary<string, decimal> Prices = new Dictionary<string, decimal>();
 
         /// <summary>Answers synchronously: OnInitialized (or OnInitializeFailed when there are no products) before returning.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
@@ -25,7 +25,7 @@ namespace UnityEngine.Purchasing
             Product[] products = builder.products.Select(d =>
             {
                 decimal price;
-                TestPrices.TryGetValue(d.id, out price);
+                Prices.TryGetValue(d.id, out price);
                 ProductMetadata metadata = new ProductMetadata
                 {
                     localizedPrice = price,
