@@ -100,7 +100,7 @@ public static class HostProcess
         string.Join(",", screen.Split('\n').Where(l => l.Contains("ArtItem [")).Select(l => l.Split('[')[2].Split(']')[0] + (l.Contains("\"Completed\"") ? "*" : string.Empty)));
 }
 
-/// <summary>Serves Index at /index.txt and Files by path on 127.0.0.1 (a free port); a path in FailOnce answers 503 the first time.</summary>
+/// <summary>Serves Index at /index.txt and Files by path on 127.0.0.1 (a free port); a path in FailOnce answers 503 the first time. The bodies of POSTs are kept in Posts.</summary>
 public class PictureServer : IDisposable
 {
     private readonly HttpListener listener = new HttpListener();
@@ -108,6 +108,7 @@ public class PictureServer : IDisposable
     public volatile string Index;
     public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
     public readonly HashSet<string> FailOnce = new HashSet<string>();
+    public readonly List<string> Posts = new List<string>();
 
     public PictureServer()
     {
@@ -138,6 +139,10 @@ public class PictureServer : IDisposable
             {
                 HttpListenerContext c = listener.GetContext();
                 string path = c.Request.Url.AbsolutePath;
+                if (c.Request.HttpMethod == "POST")
+                {
+                    Posts.Add(new StreamReader(c.Request.InputStream).ReadToEnd());
+                }
                 byte[] body = path == "/index.txt" ? Encoding.UTF8.GetBytes(Index) : Files.GetValueOrDefault(path);
                 lock (FailOnce)
                 {

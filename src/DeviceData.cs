@@ -26,6 +26,7 @@ public static class DeviceData
     public static bool HasValueActiveExperiment => PlayerPrefs.GetInt("ActiveExperiment", Missing) != Missing;
     public static bool HasValueActiveExperimentInCloud => PlayerPrefs.GetInt("ActiveExperimentInCloud", Missing) != Missing;
     public static bool HasValueInstallTime => PlayerPrefs.GetString("InstallTime", string.Empty) != string.Empty;
+    public static bool HasValueRetentionDay => PlayerPrefs.GetInt("RetentionDay", Missing) != Missing;
 
     public static DateTime InstallTime
     {
@@ -37,6 +38,15 @@ public static class DeviceData
     {
         get { return GetDate("AppStartedTime"); }
         set { SetDate("AppStartedTime", value); }
+    }
+
+    /// <summary>
+    /// default(DateTime) while no session is open (the app is in the background).
+    /// </summary>
+    public static DateTime SessionStartedTime
+    {
+        get { return GetDate("SessionStartedTime"); }
+        set { SetDate("SessionStartedTime", value); }
     }
 
     public static DateTime LastTimeAdShowed
@@ -144,6 +154,30 @@ public static class DeviceData
     {
         get { return GetInt("TotalAppRunTimes"); }
         set { PlayerPrefs.SetInt("TotalAppRunTimes", value); }
+    }
+
+    /// <summary>
+    /// The last day since install that Retention was logged for.
+    /// </summary>
+    public static int RetentionDay
+    {
+        get { return GetInt("RetentionDay"); }
+        set { PlayerPrefs.SetInt("RetentionDay", value); }
+    }
+
+    /// <summary>
+    /// The day since install that SecondsSpentInDay counts.
+    /// </summary>
+    public static int EngagementDay
+    {
+        get { return GetInt("EngagementDay"); }
+        set { PlayerPrefs.SetInt("EngagementDay", value); }
+    }
+
+    public static int SecondsSpentInDay
+    {
+        get { return GetInt("SecondsSpentInDay"); }
+        set { PlayerPrefs.SetInt("SecondsSpentInDay", value); }
     }
 
     private static int GetInt(string key)

@@ -8,6 +8,7 @@ using UnityEngine;
 /// normal mode, SandboxTexture in sandbox mode; only the current one's GameObject is active), grid,
 /// camera, input, undo and timelapse, and shows the gameplay UI. Input is off while no picture is open
 /// and while a timelapse plays; a timelapse also ends the undo history (an undo would save its half-drawn frame).
+/// It also logs the app's lifecycle events and runs the micro-analytics sending (Analytics.SendQueuedEvents).
 /// </summary>
 public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
 {
@@ -31,6 +32,7 @@ public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
 
     private readonly ColorPalette colorPalette = new ColorPalette();
     private IArtInfo currentArt;
+    private bool hasFocus = true;
 
     private IGameTexture CurrentTexture
     {
@@ -38,8 +40,16 @@ public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
     }
 
     /// <summary>
+    /// Whole days (24 hours) since install.
+    /// </summary>
+    private static int DaySinceInstall
+    {
+        get { return (DateTime.UtcNow - DeviceData.InstallTime).Days; }
+    }
+
+    /// <summary>
     /// App-start bookkeeping runs in Awake so that every Start (ExperimentRage reads TotalAppRunTimes)
-    /// sees this run counted.
+    /// sees this run counted. Retention is logged at the first start of each day since install.
     /// </summary>
     private void Awake()
     {
@@ -50,12 +60,21 @@ public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
             DeviceData.InstallTime = DateTime.UtcNow;
         }
         DeviceData.AppStartedTime = DateTime.UtcNow;
+        DeviceData.SessionStartedTime = DateTime.UtcNow;
         DeviceData.TotalAppRunTimes++;
         Onboarding.Milestones.AppStarted.LogEvent();
+        int day = DaySinceInstall;
+        if (!DeviceData.HasValueRetentionDay || DeviceData.RetentionDay != day)
+        {
+            DeviceData.RetentionDay = day;
+            PlayerInfo.Retention.LogEvent(day);
+        }
+        AddEngagement(0);
     }
 
     private void Start()
     {
+        StartCoroutine(Analytics.SendQueuedEvents());
         miniSessionReporter.Init();
         CrossPromotionSceneInitializer.Instance.Init(this);
         if (currentArt == null)
@@ -74,6 +93,75 @@ public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
     {
         Timelapse.OnTimelapseStarted -= OnTimelapseStarted;
         Timelapse.OnTimelapseEnded -= OnTimelapseEnded;
+    }
+
+    /// <summary>
+    /// Only a change is logged: Unity also sends focus at the start, and the Host's quit after a pause sends
+    /// the loss again.
+    /// </summary>
+    private void OnApplicationFocus(bool focus)
+    {
+        if (focus == hasFocus)
+        {
+            return;
+        }
+        hasFocus = focus;
+        if (focus)
+        {
+            Other.AppFocus.Maximized.LogEvent();
+        }
+        else
+        {
+            Other.AppFocus.Minimized.LogEvent();
+        }
+    }
+
+    private void OnApplicationPause(bool paused)
+    {
+        if (paused)
+        {
+            EndSession();
+        }
+        else
+        {
+            DeviceData.SessionStartedTime = DateTime.UtcNow;
+        }
+    }
+
+    private void OnApplicationQuit()
+    {
+        EndSession();
+    }
+
+    /// <summary>
+    /// Logs SessionTime once per session (a quit comes after a pause on Android and in the Host).
+    /// </summary>
+    private static void EndSession()
+    {
+        if (DeviceData.SessionStartedTime == default(DateTime))
+        {
+            return;
+        }
+        int seconds = (int)(DateTime.UtcNow - DeviceData.SessionStartedTime).TotalSeconds;
+        DeviceData.SessionStartedTime = default(DateTime);
+        AddEngagement(seconds);
+        PlayerInfo.SessionTime.LogEvent(seconds);
+    }
+
+    /// <summary>
+    /// Sums the seconds of sessions that end on the same day since install; the sum is logged as Engagement
+    /// once a later day starts or ends a session.
+    /// </summary>
+    private static void AddEngagement(int seconds)
+    {
+        int day = DaySinceInstall;
+        if (DeviceData.EngagementDay != day && DeviceData.SecondsSpentInDay > 0)
+        {
+            PlayerInfo.Engagement.LogEvent(DeviceData.EngagementDay, DeviceData.SecondsSpentInDay);
+            DeviceData.SecondsSpentInDay = 0;
+        }
+        DeviceData.EngagementDay = day;
+        DeviceData.SecondsSpentInDay += seconds;
     }
 
     private void OnTimelapseStarted()

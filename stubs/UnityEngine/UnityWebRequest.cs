@@ -24,6 +24,8 @@ namespace UnityEngine.Networking
         private readonly DownloadHandler handler;
         private long code;
         private Result state;
+        private string postData;
+        private string contentType;
 
         private UnityWebRequest()
         {
@@ -49,6 +51,11 @@ namespace UnityEngine.Networking
             return new UnityWebRequest { url = uri };
         }
 
+        public static UnityWebRequest Post(string uri, string postData, string contentType)
+        {
+            return new UnityWebRequest { url = uri, postData = postData, contentType = contentType };
+        }
+
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
@@ -69,7 +76,8 @@ namespace UnityEngine.Networking
             Result outcome;
             try
             {
-                using (HttpResponseMessage response = await client.GetAsync(target, cancel.Token))
+                using (HttpResponseMessage response = await (postData == null ? client.GetAsync(target, cancel.Token)
+                    : client.PostAsync(target, new StringContent(postData, Encoding.UTF8, contentType), cancel.Token)))
                 {
                     status = (long)response.StatusCode;
                     body = await response.Content.ReadAsByteArrayAsync(cancel.Token);

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using StandIn;
+using Xunit;
+
+public class AnalyticsTests
+{
+    private static string Names(string pack) => string.Join(",", Regex.Matches(pack, "\"(?:name|label)\":\"(\\w+)\"").Select(m => m.Groups[1].Value));
+
+    [Fact]
+    public void QueueSendsPacksAtTheThresholdDropsTheOldestWhileTheEndpointFailsAndFlushesAll()
+    {
+        using (PictureServer server = new PictureServer())
+        {
+            server.Files["/events"] = new byte[0];
+            server.FailOnce.Add("/events");
+            string url = "\"MicroAnalyticsURL\", \"type\": \"c\", \"parameter\": [{ \"type\": \"template\", \"key\": \"value\", \"value\": \"";
+            string res = HostProcess.CopyResources("container.json", url, url + server.Url + "events", "'60'", "'1000'",
+                "Threshold':'10'", "Threshold':'3'", "Pack':'50'", "Pack':'2'", "Drop':'500'", "Drop':'4'");
+            string log = HostProcess.Run(HostProcess.NewDataDir(), "frames 10;click ArtItem#0;click Back;wait 1;pause;wait 1", "--resources", res);
+
+            Assert.Contains("[Analytics] Other_MicroAnalyticsEventsDropped value=3", log);
+            Assert.Equal("Onboarding_Milestones,AppStarted,PlayerInfo_Retention", Names(server.Posts[0]));
+            Assert.Equal(new[] { "Onboarding_Milestones,PictureOpened,PlayerPerformance_Picture,Closed", "Other_AppFocus,Minimized,PlayerInfo_SessionTime",
+                "Other_MicroAnalyticsEventsDropped" }, server.Posts.Skip(1).Select(Names).OrderBy(n => n, StringComparer.Ordinal));
+        }
+    }
+}
+
+public class LifecycleEventTests : EngineTest
+{
+    [Fact]
+    public void RetentionOnceADaySessionTimeOnceASessionFocusOnChangeAndEngagementOfTheDayBefore()
+    {
+        TextWriter old = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            StartScene();
+            DeviceData.SessionStartedTime = DateTime.UtcNow.AddSeconds(-5.5);
+            Player.Pause(true);
+            Player.Pause(false);
+            StartScene();
+            DeviceData.InstallTime = DeviceData.InstallTime.AddDays(-1);
+            StartScene();
+            Player.Pause(true);
+            Player.Pause(true);
+            Player.Quit();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        Assert.Equal(new[] { "PlayerInfo_Retention value=0", "Other_AppFocus label=Minimized", "PlayerInfo_SessionTime value=5", "Other_AppFocus label=Maximized",
+            "PlayerInfo_Retention value=1", "PlayerInfo_Engagement day=0 secondsSpentInDay=5", "Other_AppFocus label=Minimized", "PlayerInfo_SessionTime value=0" },
+            Regex.Matches(log.ToString(), @"(PlayerInfo_(Retention|SessionTime|Engagement)|Other_AppFocus) .*").Select(m => m.Value));
+    }
+}
