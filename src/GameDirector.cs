@@ -32,7 +32,6 @@ public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
 
     private readonly ColorPalette colorPalette = new ColorPalette();
     private IArtInfo currentArt;
-    private bool hasFocus = true;
 
     private IGameTexture CurrentTexture
     {
@@ -95,17 +94,8 @@ public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
         Timelapse.OnTimelapseEnded -= OnTimelapseEnded;
     }
 
-    /// <summary>
-    /// Only a change is logged: Unity also sends focus at the start, and the Host's quit after a pause sends
-    /// the loss again.
-    /// </summary>
     private void OnApplicationFocus(bool focus)
     {
-        if (focus == hasFocus)
-        {
-            return;
-        }
-        hasFocus = focus;
         if (focus)
         {
             Other.AppFocus.Maximized.LogEvent();

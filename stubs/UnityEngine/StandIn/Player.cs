@@ -35,6 +35,7 @@ namespace StandIn
         public static bool IsEditor { get; set; }
         public static bool PointerOverGui { get; set; }
         public static bool QuitRequested { get; internal set; }
+        public static bool Paused { get; private set; }
         public static IReadOnlyList<Vector2> Fingers => fingers;
 
         public static IEnumerable<GameObject> AllGameObjects => Engine.Objects.FindAll(g => !g.destroyed);
@@ -52,6 +53,7 @@ namespace StandIn
             IsEditor = false;
             PointerOverGui = false;
             QuitRequested = false;
+            Paused = false;
         }
 
         public static void SetScreen(int width, int height)
@@ -99,8 +101,14 @@ namespace StandIn
             Engine.ProcessDestroy();
         }
 
+        /// <summary>The app leaves (true) or returns (false); nothing is sent when it already has.</summary>
         public static void Pause(bool paused)
         {
+            if (paused == Paused)
+            {
+                return;
+            }
+            Paused = paused;
             if (paused)
             {
                 Broadcast("OnApplicationFocus", false);
