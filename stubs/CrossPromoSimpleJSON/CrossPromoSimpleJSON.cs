@@ -36,25 +36,7 @@ namespace CrossPromoSimpleJSON
             get { return Element.ValueKind == JsonValueKind.Array && index >= 0 && index < Count ? Wrap(Element[index]) : null; }
         }
 
-        public int Count
-        {
-            get
-            {
-                if (Element.ValueKind == JsonValueKind.Array)
-                {
-                    return Element.GetArrayLength();
-                }
-                int count = 0;
-                if (Element.ValueKind == JsonValueKind.Object)
-                {
-                    foreach (JsonProperty property in Element.EnumerateObject())
-                    {
-                        count++;
-                    }
-                }
-                return count;
-            }
-        }
+        public int Count => Element.ValueKind == JsonValueKind.Array ? Element.GetArrayLength() : 0;
 
         public string Value
         {
@@ -92,11 +74,6 @@ namespace CrossPromoSimpleJSON
                 float result;
                 return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
             }
-        }
-
-        public override string ToString()
-        {
-            return Element.GetRawText();
         }
 
         private static JSONNode Wrap(JsonElement element)

@@ -81,18 +81,10 @@ public static class IronSourceAdUnits
 
 public class IronSourceBannerSize
 {
-    public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize("BANNER");
+    public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize();
 
-    private readonly string description;
-
-    private IronSourceBannerSize(string description)
+    private IronSourceBannerSize()
     {
-        this.description = description;
-    }
-
-    public override string ToString()
-    {
-        return description;
     }
 }
 
@@ -122,11 +114,6 @@ public class IronSourceError
     public string getDescription()
     {
         return description;
-    }
-
-    public override string ToString()
-    {
-        return code + " : " + description;
     }
 }
 

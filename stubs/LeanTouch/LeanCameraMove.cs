@@ -12,7 +12,7 @@ namespace Lean.Touch
         protected virtual void LateUpdate()
         {
             List<LeanFinger> fingers = LeanTouch.Fingers;
-            if (fingers.Count == 0 || StandIn.Player.PointerOverGui || !LeanTouch.GetCamera(ref Camera, gameObject))
+            if (fingers.Count == 0 || LeanTouch.PointOverGui(fingers[0].ScreenPosition) || !LeanTouch.GetCamera(ref Camera, gameObject))
             {
                 return;
             }

@@ -19,7 +19,7 @@ namespace Lean.Touch
                 return;
             }
             List<LeanFinger> fingers = LeanTouch.Fingers;
-            if (fingers.Count >= 2 && !StandIn.Player.PointerOverGui)
+            if (fingers.Count >= 2 && !LeanTouch.PointOverGui(fingers[0].ScreenPosition))
             {
                 float previous = Distance(fingers[0].LastScreenPosition, fingers[1].LastScreenPosition);
                 float current = Distance(fingers[0].ScreenPosition, fingers[1].ScreenPosition);

@@ -17,15 +17,17 @@ namespace Lean.Touch
             {
                 if (updatedFrame != Time.frameCount)
                 {
-                    if (Time.frameCount < updatedFrame)
-                    {
-                        fingers.Clear();
-                    }
                     updatedFrame = Time.frameCount;
                     Refresh();
                 }
                 return fingers;
             }
+        }
+
+        internal static void Reset()
+        {
+            fingers.Clear();
+            updatedFrame = -1;
         }
 
         public static bool PointOverGui(Vector2 screenPosition)

@@ -14,10 +14,6 @@ namespace SA.Common.Models
 
     public class Result
     {
-        public Result()
-        {
-        }
-
         public Error Error { get; }
         public bool HasError => Error != null;
         public bool IsSucceeded => !HasError;

@@ -25,7 +25,7 @@ namespace UnityEngine.Events
                 }
                 catch (Exception e)
                 {
-                    Debug.LogError(e.ToString());
+                    StandIn.Engine.LogException(e);
                 }
             }
         }
@@ -48,7 +48,7 @@ namespace UnityEngine.Events
                 }
                 catch (Exception e)
                 {
-                    Debug.LogError(e.ToString());
+                    StandIn.Engine.LogException(e);
                 }
             }
         }

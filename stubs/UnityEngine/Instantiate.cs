@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        private static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
-
         internal static Object Clone(Object original, Transform parent)
         {
             if (Object.IsNull(original))
@@ -18,50 +16,31 @@ namespace UnityEngine
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (original is GameObject || original is Component)
+            GameObject source = original as GameObject ?? ((Component)original).go;
+            List<(Component, Component)> pairs = new List<(Component, Component)>();
+            GameObject root = Shell(source, map, pairs);
+            root.name = source.name + "(Clone)";
+            foreach ((Component from, Component to) in pairs)
             {
-                GameObject source = original as GameObject ?? ((Component)original).go;
-                List<(Component, Component)> pairs = new List<(Component, Component)>();
-                GameObject root = Shell(source, map, pairs);
-                root.name = source.name + "(Clone)";
-                foreach ((Component from, Component to) in pairs)
+                CopyFields(from, to, map);
+                if (from is Transform ft)
                 {
-                    CopyFields(from, to, map);
-                    if (from is Transform ft)
-                    {
-                        ((Transform)to).CopyLocal(ft);
-                    }
-                    else if (from is Behaviour fb)
-                    {
-                        ((Behaviour)to).enabledValue = fb.enabledValue;
-                    }
+                    ((Transform)to).CopyLocal(ft);
                 }
-                if (parent != null)
+                else if (from is Behaviour fb)
                 {
-                    root.transform.Link(parent);
+                    ((Behaviour)to).enabledValue = fb.enabledValue;
                 }
-                if (root.activeInHierarchy)
-                {
-                    root.Activated();
-                }
-                return original is GameObject ? root : (Object)map[original];
             }
-            Type type = original.GetType();
-            ConstructorInfo copy = type.GetConstructor(new[] { type });
-            Object result;
-            if (copy != null)
+            if (parent != null)
             {
-                result = (Object)copy.Invoke(new object[] { original });
+                root.transform.Link(parent);
             }
-            else
+            if (root.activeInHierarchy)
             {
-                result = (Object)JsonAssetReader.Create(type);
-                map[original] = result;
-                CopyFields(original, result, map);
+                root.Activated();
             }
-            result.name = original.name + "(Clone)";
-            (result as ScriptableObject)?.Loaded();
-            return result;
+            return original is GameObject ? root : (Object)map[original];
         }
 
         private static GameObject Shell(GameObject source, Dictionary<object, object> map, List<(Component, Component)> pairs)
@@ -89,27 +68,9 @@ namespace UnityEngine
             return copy;
         }
 
-        private static List<FieldInfo> Fields(Type type)
-        {
-            lock (fieldCache)
-            {
-                if (!fieldCache.TryGetValue(type, out List<FieldInfo> fields))
-                {
-                    fields = new List<FieldInfo>();
-                    for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType) && t != typeof(Object) && t != typeof(Component)
-                        && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(Transform); t = t.BaseType)
-                    {
-                        fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
-                    }
-                    fieldCache[type] = fields;
-                }
-                return fields;
-            }
-        }
-
         private static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
-            foreach (FieldInfo f in Fields(from.GetType()))
+            foreach (FieldInfo f in JsonAssetReader.DeclaredFields(from.GetType()))
             {
                 f.SetValue(to, CloneValue(f.GetValue(from), f.GetValue(to), map));
             }

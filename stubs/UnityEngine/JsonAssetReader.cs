@@ -36,28 +36,28 @@ namespace UnityEngine
                 && !typeof(Delegate).IsAssignableFrom(t) && ns != "System" && !ns.StartsWith("System.", StringComparison.Ordinal);
         }
 
-        internal static List<FieldInfo> SerializedFields(Type type)
+        /// <summary>The instance fields a type declares below the engine's base classes, cached.</summary>
+        internal static List<FieldInfo> DeclaredFields(Type type)
         {
             lock (fieldCache)
             {
                 if (!fieldCache.TryGetValue(type, out List<FieldInfo> fields))
                 {
                     fields = new List<FieldInfo>();
-                    for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType) && t != typeof(Object)
-                        && t != typeof(ScriptableObject) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                    for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType) && t != typeof(Object) && t != typeof(Component)
+                        && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(Transform); t = t.BaseType)
                     {
-                        foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        {
-                            if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
-                            {
-                                fields.Add(f);
-                            }
-                        }
+                        fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
                     }
                     fieldCache[type] = fields;
                 }
                 return fields;
             }
+        }
+
+        internal static List<FieldInfo> SerializedFields(Type type)
+        {
+            return DeclaredFields(type).FindAll(f => !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)));
         }
 
         private static void Fill(JsonElement json, object target)

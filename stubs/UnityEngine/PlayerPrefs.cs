@@ -12,7 +12,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -66,7 +65,6 @@ namespace UnityEngine
         {
             Store s = Data;
             s.Ints.Remove(key);
-            s.Floats.Remove(key);
             s.Strings.Remove(key);
             return s;
         }

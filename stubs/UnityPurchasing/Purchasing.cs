@@ -100,8 +100,6 @@ namespace UnityEngine.Purchasing
     {
         public decimal localizedPrice { get; internal set; }
         public string isoCurrencyCode { get; internal set; }
-        public string localizedPriceString { get; internal set; }
-        public string localizedTitle { get; internal set; }
     }
 
     public class Product

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Purchasing.UnityPurchasing (Unity IAP): a store that answers unpaid, at the prices of its console.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
@@ -29,9 +28,7 @@ namespace UnityEngine.Purchasing
                 ProductMetadata metadata = new ProductMetadata
                 {
                     localizedPrice = price,
-                    isoCurrencyCode = "USD",
-                    localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture),
-                    localizedTitle = d.id
+                    isoCurrencyCode = "USD"
                 };
                 return new Product(d, metadata);
             }).ToArray();

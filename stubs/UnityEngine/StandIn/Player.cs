@@ -11,6 +11,7 @@ namespace StandIn
     {
         private static readonly List<Vector2> fingers = new List<Vector2>();
         private static string dataPath;
+        private static bool paused;
 
         public static string DataPath
         {
@@ -35,7 +36,6 @@ namespace StandIn
         public static bool IsEditor { get; set; }
         public static bool PointerOverGui { get; set; }
         public static bool QuitRequested { get; internal set; }
-        public static bool Paused { get; private set; }
         public static IReadOnlyList<Vector2> Fingers => fingers;
 
         public static IEnumerable<GameObject> AllGameObjects => Engine.Objects.FindAll(g => !g.destroyed);
@@ -48,12 +48,13 @@ namespace StandIn
             Resources.Reset();
             PlayerPrefs.Forget();
             fingers.Clear();
+            Lean.Touch.LeanTouch.Reset();
             SetScreen(1080, 1920);
             Platform = RuntimePlatform.LinuxPlayer;
             IsEditor = false;
             PointerOverGui = false;
             QuitRequested = false;
-            Paused = false;
+            paused = false;
         }
 
         public static void SetScreen(int width, int height)
@@ -102,14 +103,14 @@ namespace StandIn
         }
 
         /// <summary>The app leaves (true) or returns (false); nothing is sent when it already has.</summary>
-        public static void Pause(bool paused)
+        public static void Pause(bool pause)
         {
-            if (paused == Paused)
+            if (pause == paused)
             {
                 return;
             }
-            Paused = paused;
-            if (paused)
+            paused = pause;
+            if (pause)
             {
                 Broadcast("OnApplicationFocus", false);
                 Broadcast("OnApplicationPause", true);
