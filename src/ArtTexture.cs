@@ -195,18 +195,10 @@ public class ArtTexture : MonoBehaviour, IGameTexture, IUndoDependent
 
     public void Undo(List<UndoRecord> records)
     {
-        if (records == null || progress == null)
-        {
-            return;
-        }
-
         bool wasCompleted = progress.IsCompleted;
         for (int i = records.Count - 1; i >= 0; i--)
         {
-            if (IsColorable(records[i].tileID))
-            {
-                SetTile(records[i].tileID, records[i].colorID);
-            }
+            SetTile(records[i].tileID, records[i].colorID);
         }
         Save();
 

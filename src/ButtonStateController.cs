@@ -5,21 +5,9 @@ public class ButtonStateController : MonoBehaviour
 {
     [SerializeField] private Button button;
 
-    private Button Button
-    {
-        get
-        {
-            if (button == null)
-            {
-                button = GetComponent<Button>();
-            }
-            return button;
-        }
-    }
-
     public bool Interactable
     {
-        get { return Button.interactable; }
-        set { Button.interactable = value; }
+        get { return button.interactable; }
+        set { button.interactable = value; }
     }
 }

@@ -76,10 +76,7 @@ public class GameDirector : MonoBehaviour, ICrossPromotionSceneDirector
         StartCoroutine(Analytics.SendQueuedEvents());
         miniSessionReporter.Init();
         CrossPromotionSceneInitializer.Instance.Init(this);
-        if (currentArt == null)
-        {
-            inputController.IsInputEnable = false;
-        }
+        inputController.IsInputEnable = false;
     }
 
     private void OnEnable()

@@ -21,8 +21,7 @@ public static class Helpers
 
     public static Color GetFadedColor(Color color, float zoom1, float alpha1, float zoom2, float alpha2, float zoom)
     {
-        color.a = GetFadeFactor(zoom1, alpha1, zoom2, alpha2, zoom);
-        return color;
+        return CommonMethods.GetColorWithAlpha(color, GetFadeFactor(zoom1, alpha1, zoom2, alpha2, zoom));
     }
 
     /// <summary>
@@ -34,6 +33,6 @@ public static class Helpers
         {
             return zoom < zoom1 ? alpha1 : alpha2;
         }
-        return Mathf.Lerp(alpha1, alpha2, Mathf.Clamp((zoom - zoom1) / (zoom2 - zoom1), 0f, 1f));
+        return Mathf.Lerp(alpha1, alpha2, (zoom - zoom1) / (zoom2 - zoom1));
     }
 }

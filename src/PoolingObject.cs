@@ -11,16 +11,13 @@ public abstract class PoolingObject<T> : MonoBehaviour where T : PoolingObject<T
     }
 
     /// <summary>
-    /// Resets the object, hides it and hands it back to the pool that made it (if any).
+    /// Resets the object, hides it and hands it back to the pool that made it.
     /// </summary>
     public void ReturnToPool()
     {
         BeforeReturnToPool();
         gameObject.SetActive(false);
-        if (returnToPool != null)
-        {
-            returnToPool((T)this);
-        }
+        returnToPool((T)this);
     }
 
     protected virtual void BeforeReturnToPool()

@@ -123,11 +123,6 @@ public class SandboxTexture : MonoBehaviour, IGameTexture, IUndoDependent
 
     public void Undo(List<UndoRecord> records)
     {
-        if (records == null)
-        {
-            return;
-        }
-
         foreach (UndoRecord record in records)
         {
             textureAdapter[record.tileID] = colorPalette.GetColorForColorID(record.colorID);

@@ -12,14 +12,11 @@ public class UIArtItemsPool : MonoBehaviour
     /// </summary>
     public UIArtItem GetObject()
     {
-        while (freeItems.Count > 0)
+        if (freeItems.Count > 0)
         {
             UIArtItem item = freeItems[freeItems.Count - 1];
             freeItems.RemoveAt(freeItems.Count - 1);
-            if (item != null)
-            {
-                return item;
-            }
+            return item;
         }
 
         UIArtItem newItem = Instantiate(prefab, transform);
@@ -29,10 +26,7 @@ public class UIArtItemsPool : MonoBehaviour
 
     private void ReturnObject(UIArtItem item)
     {
-        if (!freeItems.Contains(item))
-        {
-            item.transform.SetParent(transform);
-            freeItems.Add(item);
-        }
+        item.transform.SetParent(transform);
+        freeItems.Add(item);
     }
 }

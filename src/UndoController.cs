@@ -26,7 +26,9 @@ public class UndoController : MonoBehaviour
 
     public void OnUndoClick()
     {
-        undoDependent.Undo(PopLastUndoRecord());   
+        List<UndoRecord> records = PopLastUndoRecord();
+        if (records != null)
+            undoDependent.Undo(records);
     }
 
     public List<UndoRecord> PopLastUndoRecord()

@@ -65,11 +65,6 @@ public class IronSource
     {
         IronSourceEvents.Raise("rewarded video show", IronSourceEvents.onRewardedVideoAdShowFailedEvent, new IronSourceError(509, "No ads to show"));
     }
-
-    public void showRewardedVideo(string placementName)
-    {
-        showRewardedVideo();
-    }
 }
 
 public static class IronSourceAdUnits

@@ -40,11 +40,7 @@ public class IronSourceRewardAd : MonoBehaviour, IVideoAds {
 		onFinish = onFinishCallback;
 		rewarded = false;
 		IronSource_Rewarded.ShowVideo.LogEvent(SecondsSinceLastEvent());
-		if (string.IsNullOrEmpty(placement)) {
-			IronSource.Agent.showRewardedVideo();
-		} else {
-			IronSource.Agent.showRewardedVideo(placement);
-		}
+		IronSource.Agent.showRewardedVideo();
 	}
 
 	private void OnAvailabilityChanged(bool available) {
