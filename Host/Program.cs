@@ -545,13 +545,9 @@ public static class Program
             return "no picture open";
         }
         StringBuilder sb = new StringBuilder("picture");
-        foreach (FieldInfo f in typeof(GameDirector).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        if (typeof(GameDirector).GetField("currentArt", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s.Director) is IArtInfo info)
         {
-            if (f.FieldType == typeof(IArtInfo) && f.GetValue(s.Director) is IArtInfo info)
-            {
-                sb.Append(' ').Append(info.ID);
-                break;
-            }
+            sb.Append(' ').Append(info.ID);
         }
         sb.Append(" open, mode ").Append(GameDirector.CurrentGameMode);
         bool normal = GameDirector.CurrentGameMode == GameMode.Normal;

@@ -81,18 +81,14 @@ public static partial class Scene
     /// <summary>Ends the previous scene (OnDisable runs, so static events lose its listeners) and forgets the player's state.</summary>
     public static void Unload()
     {
-        if (Current != null)
+        foreach (GameObject go in new List<GameObject>(Player.AllGameObjects))
         {
-            Current.Root.SetActive(false);
-            foreach (GameObject go in new List<GameObject>(Player.AllGameObjects))
+            if (go.transform.parent == null)
             {
-                if (go.transform.parent == null)
-                {
-                    go.SetActive(false);
-                }
+                go.SetActive(false);
             }
-            Current = null;
         }
+        Current = null;
         Player.Reset();
         InAppManager.Instance = null;
         foreach (Type t in new[] { typeof(ArtDB), typeof(BuildSettingsDB), typeof(OffersFactory), typeof(InAppDB), typeof(CommonVisual) })

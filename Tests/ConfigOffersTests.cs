@@ -183,7 +183,6 @@ public class ConfigOffersRulesTests : EngineTest
         Assert.Single(Regex.Matches(first, "Onboarding_Milestones label=UndoUsed"));
 
         Player.Reset();
-        Player.DataPath = DataDir;
         string second = Capture(() => { Onboarding.Milestones.UndoUsed.LogEvent(); Onboarding.Milestones.EraserSelected.LogEvent(); });
         Assert.DoesNotContain("UndoUsed", second);
         Assert.Contains("Onboarding_Milestones label=EraserSelected", second);

@@ -17,7 +17,7 @@ public class EngineCollection
 [Collection("Engine")]
 public abstract class EngineTest : IDisposable
 {
-    protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    protected readonly string DataDir = HostProcess.NewDataDir();
 
     protected EngineTest()
     {

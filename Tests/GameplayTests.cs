@@ -131,8 +131,6 @@ public class GameplayRulesTests : EngineTest
 
     private LocalArtProgess Open()
     {
-        // Scenes of earlier tests that were never unloaded still listen.
-        InputController.OnTileTouched = a => { };
         StartScene(resources: GameplayData.Resources);
         Program.Wait(1f);
         Program.Execute("click ArtItem#0");

@@ -127,7 +127,6 @@ public class PremiumRulesTests : EngineTest, IClassFixture<PremiumContent>
         finally
         {
             UnityPurchasing.TestPurchasesSucceed = false;
-            Scene.Unload();
         }
     }
 
@@ -149,35 +148,28 @@ public class PremiumRulesTests : EngineTest, IClassFixture<PremiumContent>
     [Fact]
     public void VideoPremiumTimeAddsUpAndSurvivesPauseAndRestart()
     {
-        try
-        {
-            Start(0, "1");
-            WatchVideo();
-            Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, 58f, 60f);
-            WatchVideo();
-            Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, 117f, 120f);
+        Start(0, "1");
+        WatchVideo();
+        Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, 58f, 60f);
+        WatchVideo();
+        Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, 117f, 120f);
 
-            Program.Wait(1.5f);
-            Program.Execute("click ArtItem#0");
-            Assert.Contains("World: picture Art01 open", Program.ScreenText());
-            Thread.Sleep(1000);
-            float left = PremiumController.Instance.TimeToEndPremiumForVideo;
-            Player.Pause(true);
-            Thread.Sleep(2000);
-            Player.Pause(false);
-            Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, left - 0.5f, left);
-            Program.Execute("click Back");
-            left = PremiumController.Instance.TimeToEndPremiumForVideo;
-            Thread.Sleep(2000);
+        Program.Wait(1.5f);
+        Program.Execute("click ArtItem#0");
+        Assert.Contains("World: picture Art01 open", Program.ScreenText());
+        Thread.Sleep(1000);
+        float left = PremiumController.Instance.TimeToEndPremiumForVideo;
+        Player.Pause(true);
+        Thread.Sleep(2000);
+        Player.Pause(false);
+        Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, left - 0.5f, left);
+        Program.Execute("click Back");
+        left = PremiumController.Instance.TimeToEndPremiumForVideo;
+        Thread.Sleep(2000);
 
-            Start(0, "1");
-            Assert.True(PremiumController.Instance.IsPremiumForVideo);
-            Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, left - 0.5f, left + 0.5f);
-        }
-        finally
-        {
-            Scene.Unload();
-        }
+        Start(0, "1");
+        Assert.True(PremiumController.Instance.IsPremiumForVideo);
+        Assert.InRange(PremiumController.Instance.TimeToEndPremiumForVideo, left - 0.5f, left + 0.5f);
     }
 
     private sealed class Store : IInAppManager

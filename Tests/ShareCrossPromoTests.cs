@@ -80,7 +80,6 @@ public class ShareCrossPromoRulesTests : EngineTest
     [InlineData(AndroidDialogResult.DECLINED, 2)]
     public void RateDialogAfterAFinishedPictureUntilRatedOrDeclined(AndroidDialogResult answer, int status)
     {
-        Timelapse.OnTimelapseEnded = a => { };
         Player.Platform = RuntimePlatform.Android;
         GameObject root = Player.CreateRoot("Rate");
         root.AddComponent<RateMeController>();
