@@ -25,6 +25,12 @@ public class AnalyticsTests
             Assert.Equal("Onboarding_Milestones,AppStarted,PlayerInfo_Retention", Names(server.Posts[0]));
             Assert.Equal(new[] { "Onboarding_Milestones,PictureOpened,PlayerPerformance_Picture,Closed", "Other_AppFocus,Minimized,PlayerInfo_SessionTime",
                 "Other_MicroAnalyticsEventsDropped" }, server.Posts.Skip(1).Select(Names).OrderBy(n => n, StringComparer.Ordinal));
+
+            server.Posts.Clear();
+            res = HostProcess.CopyResources("container.json", url, url + server.Url + "events", "'MicroAnalyticsMaxEventsInPack':'50', ", "");
+            HostProcess.Run(HostProcess.NewDataDir(), "frames 10;pause;wait 1", "--resources", res);
+            Assert.Equal(new[] { "Onboarding_Milestones,AppStarted", "Other_AppFocus,Minimized", "PlayerInfo_Retention", "PlayerInfo_SessionTime" },
+                server.Posts.Select(Names).OrderBy(n => n, StringComparer.Ordinal));
         }
     }
 }

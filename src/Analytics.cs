@@ -140,12 +140,12 @@ public static class Analytics
     }
 
     /// <summary>
-    /// Takes the oldest events for a pack, then logs the events dropped since the last pack in one
+    /// Takes the oldest events for a pack (at least one), then logs the events dropped since the last pack in one
     /// MicroAnalyticsEventsDropped (a full queue would otherwise log one for each new event).
     /// </summary>
     private static List<JSONNode> TakePack()
     {
-        List<JSONNode> pack = queue.GetRange(0, Math.Min(queue.Count, GTMParameters.MicroAnalyticsMaxEventsInPack));
+        List<JSONNode> pack = queue.GetRange(0, Math.Min(queue.Count, Math.Max(1, GTMParameters.MicroAnalyticsMaxEventsInPack)));
         queue.RemoveRange(0, pack.Count);
         if (dropped > 0)
         {
