@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using StandIn;
@@ -16,7 +15,7 @@ public class AnalyticsTests
         {
             server.Files["/events"] = new byte[0];
             server.FailOnce.Add("/events");
-            string url = "\"MicroAnalyticsURL\", \"type\": \"c\", \"parameter\": [{ \"type\": \"template\", \"key\": \"value\", \"value\": \"";
+            string url = HostProcess.ContainerValue("MicroAnalyticsURL");
             string res = HostProcess.CopyResources("container.json", url, url + server.Url + "events", "'60'", "'1000'",
                 "Threshold':'10'", "Threshold':'3'", "Pack':'50'", "Pack':'2'", "Drop':'500'", "Drop':'4'");
             string log = HostProcess.Run(HostProcess.NewDataDir(), "frames 10;click ArtItem#0;click Back;wait 1;pause;wait 1", "--resources", res);
@@ -40,10 +39,7 @@ public class LifecycleEventTests : EngineTest
     [Fact]
     public void RetentionOnceADaySessionTimeOnceASessionFocusOnChangeAndEngagementOfTheDayBefore()
     {
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
+        string log = Capture(() =>
         {
             StartScene();
             DeviceData.SessionStartedTime = DateTime.UtcNow.AddSeconds(-5.5);
@@ -55,13 +51,9 @@ public class LifecycleEventTests : EngineTest
             Player.Pause(true);
             Player.Pause(true);
             Player.Quit();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
+        });
         Assert.Equal(new[] { "PlayerInfo_Retention value=0", "Other_AppFocus label=Minimized", "PlayerInfo_SessionTime value=5", "Other_AppFocus label=Maximized",
             "PlayerInfo_Retention value=1", "PlayerInfo_Engagement day=0 secondsSpentInDay=5", "Other_AppFocus label=Minimized", "PlayerInfo_SessionTime value=0" },
-            Regex.Matches(log.ToString(), @"(PlayerInfo_(Retention|SessionTime|Engagement)|Other_AppFocus) .*").Select(m => m.Value));
+            Regex.Matches(log, @"(PlayerInfo_(Retention|SessionTime|Engagement)|Other_AppFocus) .*").Select(m => m.Value));
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -48,22 +47,6 @@ public class ConfigOffersHostTests
 
 public class ConfigOffersRulesTests : EngineTest
 {
-    private static string Capture(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return writer.ToString();
-    }
-
     private static ExperimentData Data(string json, bool isDefault) => new ExperimentData(SimpleJSON.JSON.Parse(json), isDefault);
 
     [Fact]

@@ -35,6 +35,23 @@ public abstract class EngineTest : IDisposable
         return scene;
     }
 
+    /// <summary>What the action prints to the console.</summary>
+    protected static string Capture(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter writer = new StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return writer.ToString();
+    }
+
     public void Dispose()
     {
         Scene.Unload();

@@ -25,6 +25,9 @@ public static class HostProcess
         return dir;
     }
 
+    /// <summary>The text of GTM/container.json that a remote config value follows.</summary>
+    public static string ContainerValue(string name) => "\"" + name + "\", \"type\": \"c\", \"parameter\": [{ \"type\": \"template\", \"key\": \"value\", \"value\": \"";
+
     /// <summary>A copy of the shipped Resources in a fresh folder; in each file whose name ends with `edited`, the pairs of `edits` (old, new text) are replaced.</summary>
     public static string CopyResources(string edited = null, params string[] edits)
     {

@@ -44,7 +44,7 @@ public class ShareCrossPromoProcessTests
             server.Files["/games.json"] = Encoding.UTF8.GetBytes("[{\"GameName\":\"Pixel Puzzles\",\"GameID\":\"com.example.puzzles\",\"Probability\":1,\"Version\":1},"
                 + "{\"GameName\":\"Dot Painter\",\"GameID\":\"com.example.dots\",\"Probability\":0,\"Version\":1},"
                 + "{\"GameName\":\"No Id\",\"Probability\":9,\"Version\":1}]");
-            string Value(string name, string value) => "\"" + name + "\", \"type\": \"c\", \"parameter\": [{ \"type\": \"template\", \"key\": \"value\", \"value\": \"" + value + "\"";
+            string Value(string name, string value) => HostProcess.ContainerValue(name) + value + "\"";
             string Resources(string list) => TinyPictureResources(Value("EnableCrossPromoAds", "false"), Value("EnableCrossPromoAds", "true"),
                 Value("CrossPromoURL", string.Empty), Value("CrossPromoURL", server.Url + list));
 

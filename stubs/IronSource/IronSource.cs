@@ -77,10 +77,6 @@ public static class IronSourceAdUnits
 public class IronSourceBannerSize
 {
     public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize();
-
-    private IronSourceBannerSize()
-    {
-    }
 }
 
 public enum IronSourceBannerPosition { TOP = 1, BOTTOM = 2 }
