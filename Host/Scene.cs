@@ -183,9 +183,7 @@ public static partial class Scene
 
     private static Material Mat(string name)
     {
-        Material m = new Material { name = name };
-        Player.RegisterResource("Materials/" + name, m);
-        return m;
+        return new Material { name = name };
     }
 
     private static Sprite LoadSprite(string path)

@@ -17,8 +17,6 @@ public static partial class Scene
         public InAppManager_Dummy DummyIAP;
         public Material UIGrayscale1;
         public Material UIGrayscale2;
-        public Material ArtTexture;
-        public Material ColorMarks;
         public Material UIArt;
     }
 
@@ -28,8 +26,6 @@ public static partial class Scene
         {
             UIGrayscale1 = Mat("UIGrayscale1"),
             UIGrayscale2 = Mat("UIGrayscale2"),
-            ArtTexture = Mat("ArtTexture"),
-            ColorMarks = Mat("ArtTextureColorMarks"),
             UIArt = Mat("UIArt"),
         };
 

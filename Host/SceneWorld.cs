@@ -25,8 +25,8 @@ public static partial class Scene
         Set(s.ArtTexture, "timelapse", timelapse);
 
         w.Visualizer = Add<ArtTextureVisualizer>("ArtTextureVisualizer", art.transform);
-        Set(w.Visualizer, "artTextureMaterial", Resources.Load<Material>("Materials/ArtTexture"));
-        Set(w.Visualizer, "artTextureColorMarksMaterial", Resources.Load<Material>("Materials/ArtTextureColorMarks"));
+        Set(w.Visualizer, "artTextureMaterial", Mat("ArtTexture"));
+        Set(w.Visualizer, "artTextureColorMarksMaterial", Mat("ArtTextureColorMarks"));
         Set(w.Visualizer, "artTextureRenderer", Add<SpriteRenderer>("ArtRenderer", w.Visualizer.transform, false));
         SpriteRenderer[] marks = new SpriteRenderer[16];
         for (int i = 0; i < marks.Length; i++)
