@@ -56,4 +56,21 @@ public class LifecycleEventTests : EngineTest
             "PlayerInfo_Retention value=1", "PlayerInfo_Engagement day=0 secondsSpentInDay=5", "Other_AppFocus label=Minimized", "PlayerInfo_SessionTime value=0" },
             Regex.Matches(log, @"(PlayerInfo_(Retention|SessionTime|Engagement)|Other_AppFocus) .*").Select(m => m.Value));
     }
+
+    [Fact]
+    public void AClosedPictureIsReportedOnceAndNotCountedAgainAfterAResume()
+    {
+        string log = Capture(() =>
+        {
+            StartScene();
+            Program.Execute("click ArtItem#0");
+            Program.Frames(70);
+            Program.Execute("click Back");
+            Player.Pause(true);
+            Player.Pause(false);
+            Program.Frames(70);
+            Player.Pause(true);
+        });
+        Assert.Single(Regex.Matches(log, "PlayerInfo_MiniSession pictureID=Art01 time=[1-9]"));
+    }
 }

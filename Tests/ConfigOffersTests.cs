@@ -160,6 +160,29 @@ public class ConfigOffersRulesTests : EngineTest
     }
 
     [Fact]
+    public void TagManagerInDummyModeOnAndroidRefreshesNothingAndReadsEditorNumbersInvariantly()
+    {
+        Player.Platform = RuntimePlatform.Android;
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            GameObject go = Player.CreateRoot("GTM");
+            go.AddComponent<GoogleTagEditorMode>().editorValues = new List<GoogleTagEditorMode.Value> { new GoogleTagEditorMode.Value { key = "Ratio", value = "0.5" } };
+            GoogleTagManagerPlugin gtm = go.AddComponent<GoogleTagManagerPlugin>();
+            go.SetActive(true);
+
+            gtm.Refresh();
+            Assert.Equal(0L, gtm.GetLastRefreshTime());
+            Assert.Equal(0.5, gtm.GetDouble("Ratio"));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void OneTimeEventIsReportedOnceAcrossARestart()
     {
         string first = Capture(() => { Onboarding.Milestones.UndoUsed.LogEvent(); Onboarding.Milestones.UndoUsed.LogEvent(); });

@@ -107,7 +107,7 @@ public class GameplayProcessTests
     public void SandboxDrawingIsPaintedErasedKeptAndOpensAgain()
     {
         string data = HostProcess.NewDataDir();
-        string log = HostProcess.Run(data, "click Sandbox;click AddSandboxArt;frames 30;tile 30 30;tile 31 30;click Color0;tile 31 30;screen;click Back;click Back;screen");
+        string log = HostProcess.Run(data, "click Sandbox;click AddSandboxArt;frames 30;tile 30 30;tile 31 30;click Color0;tile 31 30;click ShareNative;screen;click Back;click Back;screen");
         List<string> w = Worlds(log);
         Assert.Matches("^picture [0-9a-f-]{36} open, mode Sandbox, 1 painted, camera \\(32, 30\\) zoom 10$", w[0]);
         string id = w[0].Split(' ')[1];
@@ -119,6 +119,9 @@ public class GameplayProcessTests
         Assert.Equal(64, drawing.width);
         Assert.Equal(new Color(43 / 255f, 43 / 255f, 43 / 255f, 1f), drawing.GetPixel(30, 30));
         Assert.Single(drawing.GetPixels(), c => c.a > 0f);
+        Texture2D shared = new Texture2D(2, 2);
+        Assert.True(shared.LoadImage(File.ReadAllBytes(Path.Combine(data, "share_native.png"))));
+        Assert.Equal(drawing.GetPixels(), shared.GetPixels());
 
         log = HostProcess.Run(data, "click Sandbox;click ArtItem;frames 30;screen");
         Assert.Equal("picture " + id + " open, mode Sandbox, 1 painted, camera (32, 30) zoom 10", Worlds(log)[0]);
@@ -151,6 +154,9 @@ public class GameplayRulesTests : EngineTest
     public void RightWrongEraseAndUndoOfEachKeepCountConfigAndSavedProgress()
     {
         Open();
+        UndoController undo = StandIn.Player.AllGameObjects.Select(g => g.GetComponent<UndoController>()).First(u => u != null);
+        List<int> undoLengths = new List<int>();
+        undo.OnUndoStackLenghtChanged += () => undoLengths.Add(undo.Length);
         Touch(4, 4);
         Assert.Equal((1, 1, "4 4 1"), (Correct(), G(4, 4), Config()));
 
@@ -163,6 +169,7 @@ public class GameplayRulesTests : EngineTest
         Assert.Equal((1, 1, "4 4 1"), (Correct(), G(4, 4), Config()));
         Program.Execute("click Undo");
         Assert.Equal((1, 0), (Correct(), G(5, 4)));
+        Assert.Equal(new[] { 1, 2, 3, 2, 1 }, undoLengths);
 
         Program.Execute("click Color0");
         Touch(4, 4);

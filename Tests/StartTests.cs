@@ -78,6 +78,9 @@ public class StartRulesTests : EngineTest
         Assert.Equal(ArtCategory.Other, ArtDBHelper.GetPreviousCategory(ArtCategory.Sandbox, true));
         Assert.Equal(ArtCategory.Sandbox, ArtDBHelper.GetPreviousCategory(ArtCategory.MyGallery, true));
         Assert.Equal(ArtCategory.MyGallery, ArtDBHelper.GetPreviousCategory(ArtCategory.MyGallery, false));
+        StartScene();
+        Assert.Equal(12, ArtDBHelper.GetArtForCategory(ArtCategory.Other).Count);
+        Assert.Empty(ArtDBHelper.GetArtForCategory(ArtCategory.Sandbox));
     }
 
     [Fact]
@@ -97,6 +100,8 @@ public class StartRulesTests : EngineTest
             };
 
             page(0, 8, false);
+            Assert.Equal("null", answer);
+            page(1, 2, false);
             Assert.Equal("null", answer);
 
             server.Index = server.Url + "arts\n5,r5,1,0\n4,r4,1,0\n3,r3,1,0\n2,r2,1,0\n";

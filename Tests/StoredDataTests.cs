@@ -25,6 +25,11 @@ public class StoredDataTests : EngineTest
         name.LoadFromPrefs();
         Assert.Equal(0, coins.p_value);
         Assert.Null(name.p_value);
+
+        new AntiHackString("name").SaveToPrefs();
+        name.p_value = "stale";
+        name.LoadFromPrefs();
+        Assert.Null(name.p_value);
     }
 
     [Fact]
@@ -59,6 +64,7 @@ public class StoredDataTests : EngineTest
         LocalArtsProgressAccess reopened = root.AddComponent<LocalArtsProgressAccess>();
         Assert.True(reopened.WasArtColoringStarted("a1", false));
         Assert.False(reopened.WasArtColoringStarted("a1", true));
+        Assert.Equal(0, reopened.GetArt("a1", sprite, true).CorrectPixels);
         LocalArtProgess loaded = reopened.GetArt("a1", sprite, false);
         Assert.Equal(3, loaded.ArtProgress.Width);
         Assert.Equal(2, loaded.ArtProgress.Height);

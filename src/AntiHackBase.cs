@@ -57,7 +57,7 @@ public abstract class AntiHackBase<T>
 
         SimpleAES aes = new SimpleAES();
 		// The value is stored twice, and loading accepts it only if both decrypted halves match.
-		string strVal = aes.Encrypt(p_value.ToString() + DELIMITATOR + p_value.ToString());
+		string strVal = aes.Encrypt(p_value + DELIMITATOR + p_value);
         PlayerPrefs.SetString(m_key, strVal);
     }
 

@@ -9,7 +9,7 @@ public class ArtDBHelper : MonoBehaviour
 
     public static List<IArtInfo> GetArtForCategory(ArtCategory category)
     {
-        return DBs.ArtDB.AllAvailableArts;
+        return DBs.ArtDB.AllAvailableArts.Where(x => x.Categories.Contains(category)).ToList();
     }
 
     public static List<IArtInfo> GetArtForMyGallery()

@@ -111,8 +111,8 @@ public class ArtsInfoProvider : MonoBehaviour
             // With 10 free arts, startIndex 8 and count 5 give 2; a startIndex past the end clamps
             // to 0 and yields null.
             int maxFreeArts = Mathf.Clamp(count, 0, onlyFree.Count - startIndex);
-            int idxOfFirstFreeElem = list.IndexOf(onlyFree[0]);
-            int idxOfLastFreeElem = list.IndexOf(onlyFree[Mathf.Clamp(maxFreeArts, 0, onlyFree.Count - 1)]);
+            int idxOfFirstFreeElem = list.IndexOf(onlyFree[Mathf.Clamp(startIndex, 0, onlyFree.Count - 1)]);
+            int idxOfLastFreeElem = list.IndexOf(onlyFree[Mathf.Clamp(startIndex + maxFreeArts, 0, onlyFree.Count - 1)]);
             if (checkRemoteID)
             {
                 for (int i = idxOfFirstFreeElem; i < idxOfLastFreeElem; i++)

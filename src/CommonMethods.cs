@@ -29,6 +29,8 @@ public class CommonMethods : MonoBehaviour
         return new string(chars);
     }
 
+    private static readonly System.Random random = new System.Random();
+
     public static string RandomString(int length, bool numberIncluded = true)
     {
         string stringEnglish = "ABCDEFGHIJKLMNPQRSTUVWXYZ";
@@ -37,7 +39,6 @@ public class CommonMethods : MonoBehaviour
         {
             stringEnglish += stringNumbers;
         }
-        System.Random random = new System.Random();
         return new string(Enumerable.Repeat(stringEnglish, length)
           .Select(s => s[random.Next(s.Length)]).ToArray());
     }

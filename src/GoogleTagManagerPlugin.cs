@@ -277,17 +277,15 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
 		}
 		else if( typeof(T) == typeof(bool) )
 		{
-			// Parses with the current culture and isn't caught in dummy mode, so "1.5" can throw
-			// where ',' is the decimal separator.
 			return (T) Convert.ChangeType( editorValue.value, typeof(bool) );
 		}
 		else if( typeof(T) == typeof(long) )
 		{
-			return (T) Convert.ChangeType( editorValue.value, typeof(long) );
+			return (T) Convert.ChangeType( editorValue.value, typeof(long), System.Globalization.CultureInfo.InvariantCulture );
 		}
 		else if( typeof(T) == typeof(double) )
 		{
-			return (T) Convert.ChangeType( editorValue.value, typeof(double) );
+			return (T) Convert.ChangeType( editorValue.value, typeof(double), System.Globalization.CultureInfo.InvariantCulture );
 		}
 		
 		return default(T);
@@ -295,6 +293,9 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
 	
 	public void Refresh()
 	{
+		if( dummyMode )
+			return;
+		
 		if( PlatformRecognition.IsAndroidDevice )
 		{
 			GTMPlugin.Call( "Refresh" );
@@ -307,6 +308,9 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
 
 	public long GetLastRefreshTime()
 	{
+		if( dummyMode )
+			return 0;
+		
 		if( PlatformRecognition.IsAndroidDevice )
 		{
 			return GTMPlugin.Call<long>( "GetLastRefreshTime" );

@@ -14,10 +14,9 @@ public class LocalArtsProgressAccess : MonoBehaviour
 
     public LocalArtProgess GetArt(string id, Sprite original, bool isSandbox)
     {
-        if (!arts.ContainsKey(id))
+        string dataPath = GetDataPath(id, isSandbox);
+        if (!arts.ContainsKey(dataPath))
         {
-            string dataPath = GetDataPath(id, isSandbox);
-
             if (File.Exists(dataPath))
             {
                 var imageTexture = new Texture2D(original.texture.width, original.texture.width, TextureFormat.RGBA32, false);
@@ -26,21 +25,21 @@ public class LocalArtsProgressAccess : MonoBehaviour
                 if (decodingResult)
                 {
                     var progress = new CustomTexture2D(imageTexture);
-                    arts[id] = new LocalArtProgess(original, progress);
+                    arts[dataPath] = new LocalArtProgess(original, progress);
                 }
                 else
                 {
                     var progress = CreateNewProgressArt(original);
-                    arts[id] = new LocalArtProgess(original, progress);
+                    arts[dataPath] = new LocalArtProgess(original, progress);
                 }
             }
             else
             {
                 var progress = CreateNewProgressArt(original);
-                arts[id] = new LocalArtProgess(original, progress);
+                arts[dataPath] = new LocalArtProgess(original, progress);
             }
         }
-        return arts[id];
+        return arts[dataPath];
     }
 
     public void SaveArt(string artID, LocalArtProgess progress, bool isSandbox)

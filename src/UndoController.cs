@@ -34,7 +34,11 @@ public class UndoController : MonoBehaviour
     public List<UndoRecord> PopLastUndoRecord()
     {
         if (undoStack.Count > 0)
-            return undoStack.Pop();
+        {
+            List<UndoRecord> records = undoStack.Pop();
+            OnUndoStackLenghtChanged();
+            return records;
+        }
         // Null means there is nothing to undo.
         return null;
     }
