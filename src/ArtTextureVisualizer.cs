@@ -42,6 +42,12 @@ public class ArtTextureVisualizer : MonoBehaviour
     /// </summary>
     public void Setup(LocalArtProgess artProgress)
     {
+        if (currentMaterials != null)
+        {
+            foreach (Material material in currentMaterials)
+                Destroy(material);
+            Destroy(artTextureRenderer.sprite);
+        }
         int partsCount = GetRequiredPartsCount(artProgress.ArtProgress);
         currentArtMaterial = GetArtMaterial(artProgress);
         Material[] colorMarksMaterials = GetColorMarksMaterials(partsCount, artProgress);

@@ -9,6 +9,8 @@ public class ColoringVisualFeedback : MonoBehaviour
 {
     [SerializeField] private List<ParticleSystem> pool;
 
+    private Dictionary<GameObject, Coroutine> hideCoroutines = new Dictionary<GameObject, Coroutine>();
+
     void OnEnable()
     {
         ArtTexture.OnPixelCompleted += Show;
@@ -41,7 +43,11 @@ public class ColoringVisualFeedback : MonoBehaviour
         // The 0.5 offset centres the burst on the pixel cell.
         particle.transform.position = new Vector3(pos.x + 0.5f, pos.y + 0.5f, -5);
         particle.gameObject.SetActive(true);
-        this.StartCoroutine(this.DisableObject(particle.gameObject));
+        if (hideCoroutines.TryGetValue(particle.gameObject, out Coroutine hiding))
+        {
+            this.StopCoroutine(hiding);
+        }
+        hideCoroutines[particle.gameObject] = this.StartCoroutine(this.DisableObject(particle.gameObject));
     }
 
     ParticleSystem GetParticleFromPool()

@@ -24,6 +24,7 @@ public class UIArtItem : PoolingObject<UIArtItem>
     {
         this.uiArtSelection = uiArtSelection;
 		this.artInfo = artInfo;
+        Destroy(this.artMaterial);
         this.artMaterial = artMaterial;
         this.localArtProgress = localArtProgress;
 
@@ -60,6 +61,7 @@ public class UIArtItem : PoolingObject<UIArtItem>
     {
         uiArtSelection = null;
         artInfo = null;
+        Destroy(artMaterial);
         artMaterial = null;
         localArtProgress = null;
 

@@ -27,6 +27,11 @@ public class UIArtSelection : MonoBehaviour
         ArtTexture.OnArtSaveProgressChanged += OnArtSaveProgressChanged;
     }
 
+    private void OnDestroy()
+    {
+        ArtTexture.OnArtSaveProgressChanged -= OnArtSaveProgressChanged;
+    }
+
     public void Setup(UIMain uiMain)
     {
         currentItems = new List<UIArtItem>();
@@ -103,10 +108,10 @@ public class UIArtSelection : MonoBehaviour
 
     private void OnArtsLoaded(List<IArtInfo> artsInfo)
     {
+        loading = false;
+
         if (gameObject.activeInHierarchy)
         {
-            loading = false;
-
             UIArtItem artItem = null;
             if(artsInfo != null)
             {

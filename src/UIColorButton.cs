@@ -21,7 +21,7 @@ public class UIColorButton : MonoBehaviour
         img.color = color == Color.clear ? Color.white : color;
         text.text = displayingMark.ToString();
 
-        if ((color.r + color.g + color.b)/3 < 0.4f )
+        if ((img.color.r + img.color.g + img.color.b)/3 < 0.4f )
         {
             text.color = new Color(0.88f, 0.88f, 0.88f);
         }
