@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -163,8 +164,8 @@ public class ConfigOffersRulesTests : EngineTest
     public void TagManagerInDummyModeOnAndroidRefreshesNothingAndReadsEditorNumbersInvariantly()
     {
         Player.Platform = RuntimePlatform.Android;
-        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         try
         {
             GameObject go = Player.CreateRoot("GTM");
@@ -178,7 +179,7 @@ public class ConfigOffersRulesTests : EngineTest
         }
         finally
         {
-            System.Globalization.CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentCulture = culture;
         }
     }
 

@@ -45,7 +45,9 @@ public class ArtTextureVisualizer : MonoBehaviour
         if (currentMaterials != null)
         {
             foreach (Material material in currentMaterials)
+            {
                 Destroy(material);
+            }
             Destroy(artTextureRenderer.sprite);
         }
         int partsCount = GetRequiredPartsCount(artProgress.ArtProgress);

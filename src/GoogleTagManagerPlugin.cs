@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Reads remote values from the native plugin on Android or iOS, and from
@@ -281,11 +282,11 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
 		}
 		else if( typeof(T) == typeof(long) )
 		{
-			return (T) Convert.ChangeType( editorValue.value, typeof(long), System.Globalization.CultureInfo.InvariantCulture );
+			return (T) Convert.ChangeType( editorValue.value, typeof(long), CultureInfo.InvariantCulture );
 		}
 		else if( typeof(T) == typeof(double) )
 		{
-			return (T) Convert.ChangeType( editorValue.value, typeof(double), System.Globalization.CultureInfo.InvariantCulture );
+			return (T) Convert.ChangeType( editorValue.value, typeof(double), CultureInfo.InvariantCulture );
 		}
 		
 		return default(T);
