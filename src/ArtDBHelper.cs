@@ -171,8 +171,6 @@ public class ArtDBHelper : MonoBehaviour
     {
         List<ArtCategory> categories = new List<ArtCategory>();
 
-        int arts = DBs.ArtDB.AllAvailableArts.Count;
-
         foreach (IArtInfo info in DBs.ArtDB.AllAvailableArts)
         {
             for (int j = 0; j < info.Categories.Count; j++)

@@ -128,7 +128,7 @@ public class ArtTextureVisualizer : MonoBehaviour
     {
         // A bottom-left pivot and pixels-per-unit equal to the width make the sprite one unit
         // wide, matching the 0 to 1 tile positions.
-        return Sprite.Create((Texture2D)textureAdapter, new Rect(0, 0, textureAdapter.Width, textureAdapter.Height), Vector2.zero, textureAdapter.Width, 0, SpriteMeshType.FullRect);
+        return Sprite.Create(textureAdapter, new Rect(0, 0, textureAdapter.Width, textureAdapter.Height), Vector2.zero, textureAdapter.Width, 0, SpriteMeshType.FullRect);
     }
 
     private Material GetArtMaterial(LocalArtProgess progress)
@@ -137,8 +137,8 @@ public class ArtTextureVisualizer : MonoBehaviour
         Material material = new Material(artTextureMaterial);
         material.SetTexture("_Colors_Atlas", progress.ColorsPaletteTexture);
         material.SetFloat("_Colors_Atlas_Size", progress.ColorsPaletteTexture.width);
-        material.SetFloat("_Art_Image_Width", (float)progress.ArtProgress.Width);
-        material.SetFloat("_Art_Image_Height", (float)progress.ArtProgress.Height);
+        material.SetFloat("_Art_Image_Width", progress.ArtProgress.Width);
+        material.SetFloat("_Art_Image_Height", progress.ArtProgress.Height);
         return material;
     }
 
@@ -148,8 +148,8 @@ public class ArtTextureVisualizer : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             Material material = new Material(artTextureColorMarksMaterial);
-            material.SetFloat("_Art_Image_Width", (float)progress.ArtProgress.Width);
-            material.SetFloat("_Art_Image_Height", (float)progress.ArtProgress.Height);
+            material.SetFloat("_Art_Image_Width", progress.ArtProgress.Width);
+            material.SetFloat("_Art_Image_Height", progress.ArtProgress.Height);
 
             materials[i] = material;
         }

@@ -129,7 +129,7 @@ public class ArtsInfoProvider : MonoBehaviour
 
             if (hasNoGaps && maxFreeArts > 0)
             {
-                return onlyFree.GetRange(startIndex, maxFreeArts); ;
+                return onlyFree.GetRange(startIndex, maxFreeArts);
             }
             else
             {

@@ -292,11 +292,8 @@ public class CommonMethods : MonoBehaviour
 
     public static bool IsFirstVersionHigherThanSecond(string first, string second)
     {
-        string FirstV = first;
-        string SecondV = second;
-
-        Version A = new Version(FirstV);
-        Version B = new Version(SecondV);
+        Version A = new Version(first);
+        Version B = new Version(second);
 
         var r = A.CompareTo(B);
         if (r > 0)

@@ -49,7 +49,7 @@ public class LocalArtsProgressAccess : MonoBehaviour
 
     private string GetDataPath(string artID, bool isSandbox)
     {
-        return Application.persistentDataPath + string.Format("/{0}_{1}.dat", isSandbox ? "Sandbox" : "Art", artID.ToString());
+        return Application.persistentDataPath + string.Format("/{0}_{1}.dat", isSandbox ? "Sandbox" : "Art", artID);
     }
 
     private CustomTexture2D CreateNewProgressArt(Sprite originalSprite)

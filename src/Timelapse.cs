@@ -90,7 +90,7 @@ public class Timelapse : MonoBehaviour
         {
             for (int w = 0; w < textureAdapter.Width; w++)
             {
-                textureAdapter.SetChannelValue(w, h, 0, "G");
+                textureAdapter.SetChannelValue(w, h, ColorPalette.EMPTY_COLOR_ID, "G");
             }
         }
     }

@@ -151,7 +151,7 @@ public class UIArtItem : PoolingObject<UIArtItem>
             var colorsPalette = localArtProgress.ColorsPaletteTexture;
             artMaterial.SetTexture("_ColorsPalette", colorsPalette);
             artMaterial.SetInt("_ColorsPaletteSize", colorsPalette.width);
-            artMaterial.SetTexture("_ProgressMap", (Texture2D)localArtProgress.ArtProgress);
+            artMaterial.SetTexture("_ProgressMap", localArtProgress.ArtProgress);
 
             artGrayscale.material = artMaterial;
         }
