@@ -212,7 +212,7 @@ public class CommonMethods : MonoBehaviour
 
     public static bool Is2_1Ratio()
     {
-        float Ratio = ((float)Screen.height / (float)Screen.width);
+        float Ratio = (float)Screen.height / Screen.width;
         bool ratioEquals = Mathf.Approximately(Ratio, 2f);
 
         return ratioEquals || Ratio > 2f;
